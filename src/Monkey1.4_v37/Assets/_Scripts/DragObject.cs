@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DragObject : MonoBehaviour
+{
+	void OnMouseDown()
+	{
+		DrawerMain.instance.DragTarget = gameObject;
+	}
+}
