@@ -1,0 +1,17 @@
+// Stand-in for the Android runtime-permission plug-in (PermissionManager): answers at once, granting
+// unless the host refuses storage access (EngineHost.RefuseStoragePermission).
+using System;
+using UnityEngine;
+
+public static class PermissionManager
+{
+    public enum AndroidPermission { WRITE_EXTERNAL_STORAGE }
+
+    public static Action<bool> PermissionRequestCallback;
+
+    public static void GrantPermission(AndroidPermission permission)
+    {
+        bool granted = !(permission == AndroidPermission.WRITE_EXTERNAL_STORAGE && EngineHost.RefuseStoragePermission);
+        if (PermissionRequestCallback != null) PermissionRequestCallback(granted);
+    }
+}
