@@ -22,7 +22,7 @@ public class SimpleColorbar : Singleton<SimpleColorbar>
 
 	//called from MainColorBarController
 	public void RebuildColorBar(){
-		if(lineDrawer.UseRainbow && DrawerMain.instance.ActiveDrawingMode == DrawingMode.lines){
+		if(lineDrawer.UseRainbow && DrawerMain.instance.ActiveDrawingMode == DrawingModes.line){
 			RainbowPencil.GetComponent<PushDown>().doPush();
 			ColorScrollRect.horizontalNormalizedPosition = 0;
 		}

@@ -4,6 +4,7 @@ using AdinCube;
 
 public class ColoringPageStore : Singleton<ColoringPageStore>
 {
+    public enum StoreMode { None, AddsOnly, BuyPremium }
     private bool isPremiumEnabled = false;
     private bool isPremiumBought = false;
     private StoreMode activeStoreMode;

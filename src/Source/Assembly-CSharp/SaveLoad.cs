@@ -175,7 +175,7 @@ public class SaveLoad : Singleton<SaveLoad>
 
         Singleton<ZoomContainer>.Instance.ResetZoom();
 
-		if (coloringPage.CurrentType == ColoringPageTypes.CleanColoringpage){
+		if (coloringPage.CurrentType == ColoringPageTypes.CleanColoringPage){
             naamOnafgezet	= coloringPage.Name + DateTime.Now.ToString("yy_MM_dd_HH_mm_ss");
 			coloringPage.Name = naamOnafgezet;			
         }
@@ -242,7 +242,7 @@ public class SaveLoad : Singleton<SaveLoad>
             ColoringPageTypes currentType = coloringPage.CurrentType;
 
             if (currentType == ColoringPageTypes.CleanClearPage
-                || currentType == ColoringPageTypes.CleanColoringpage
+                || currentType == ColoringPageTypes.CleanColoringPage
                 || currentType == ColoringPageTypes.CleanMysteryPage
                 || currentType == ColoringPageTypes.CleanCreatedMandala
                 || currentType == ColoringPageTypes.CleanLoadedMandala) {
@@ -282,7 +282,7 @@ public class SaveLoad : Singleton<SaveLoad>
 
         if (coloringPage.CurrentType == ColoringPageTypes.CleanClearPage)
             coloringPage.CurrentType = ColoringPageTypes.LoadedClearPage;
-        if (coloringPage.CurrentType == ColoringPageTypes.CleanColoringpage)
+        if (coloringPage.CurrentType == ColoringPageTypes.CleanColoringPage)
             coloringPage.CurrentType = ColoringPageTypes.LoadedColoringPage;
         if (coloringPage.CurrentType == ColoringPageTypes.CleanMysteryPage)
             coloringPage.CurrentType = ColoringPageTypes.LoadedMysteryPage;

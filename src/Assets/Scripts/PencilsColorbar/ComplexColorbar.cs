@@ -116,7 +116,7 @@ public class ComplexColorbar : Singleton <ComplexColorbar>{
 		coloringPencilsContainer.SetActive (true);
 		if(!SettingsTheme.IsSimpleTheme)
 			historyPrimaryColorsAnimator.SetBool ("showPrimary", false);
-        if (lineDrawObject.UseRainbow && DrawerMain.instance.ActiveDrawingMode == DrawingModes.draw) {
+        if (lineDrawObject.UseRainbow && DrawerMain.instance.ActiveDrawingMode == DrawingModes.line) {
 			StartCoroutine (pushUpOnNextFrame (rainbowPencil));
 			pencilScrollRect.horizontalNormalizedPosition = 0f;
         } else if (DrawerMain.instance.ActiveDrawingMode != DrawingModes.erase && DrawerMain.instance.ActiveDrawingMode != DrawingModes.stamp) {

@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using UnityEngine.UI;
  
-using ShowExtendBarNamespace;
  
 public class DrawerMain : MonoBehaviour
 {

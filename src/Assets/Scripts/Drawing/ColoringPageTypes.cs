@@ -1,0 +1,5 @@
+public enum ColoringPageTypes
+{
+	CleanColoringPage, LoadedColoringPage, CleanClearPage, LoadedClearPage, CleanMysteryPage, LoadedMysteryPage,
+	CleanCreatedMandala, CleanLoadedMandala, ColoredLoadedMandala
+}

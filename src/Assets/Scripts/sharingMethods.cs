@@ -1,0 +1,4 @@
+public enum sharingMethods
+{
+	Facebook, Whatsapp, Twitter, Puzzle, Email, General
+}

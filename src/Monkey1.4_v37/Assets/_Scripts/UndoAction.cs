@@ -1,0 +1,4 @@
+public enum UndoAction
+{
+	createobject, createfillobject, changecolor, move, removestamp, removesymmetrylines
+}

@@ -1,0 +1,4 @@
+public enum DrawingModes
+{
+	line, fill, stamp, erase
+}
