@@ -14,8 +14,8 @@ static class Commands
 {
     const int Settle = 10;   // frames after each command
     const string Usage = "press NAME | PARENT/NAME | list/PAGE[/CHILD] | gallery/PAGE[/CHILD]   (PAGE: name or 1-based index)\n" +
-        "slider NAME VALUE | tap X Y | drag X1 Y1 X2 Y2 [STEPS] | zoom X Y FACTOR | back | wait SECONDS | frames N\n" +
-        "focus lost|back | status | screenshot FILE | install PACKAGE | quit | help      (X, Y: pixels from bottom-left)";
+        "slider NAME VALUE | tap X Y | drag X1 Y1|NAME X2 Y2 [STEPS] [hold] | release | zoom X Y FACTOR | back | wait SECONDS\n" +
+        "frames N | focus lost|back | status | screenshot FILE | install PACKAGE | quit | help      (X, Y: pixels from bottom-left)";
 
     public static int Run(TextReader input, bool echo)
     {
@@ -70,7 +70,14 @@ static class Commands
                 Tap(new Vector2(F(a[1]), F(a[2])));
                 break;
             case "drag":
-                Drag(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), a.Length > 5 ? int.Parse(a[5]) : 15);
+                bool hold = a[a.Length - 1] == "hold";
+                float x1;
+                int toAt = float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x1) ? 3 : 2;
+                Vector2 from = toAt == 3 ? new Vector2(x1, F(a[2])) : Centre(a[1]);
+                Drag(from, new Vector2(F(a[toAt]), F(a[toAt + 1])), a.Length > toAt + 2 + (hold ? 1 : 0) ? int.Parse(a[toAt + 2]) : 15, hold);
+                break;
+            case "release":
+                Touch();
                 break;
             case "zoom":
                 Zoom(new Vector2(F(a[1]), F(a[2])), F(a[3]));
@@ -224,6 +231,8 @@ static class Commands
 
     static void Touch(params Vector2[] fingers)
     {
+        if (Input.touchCount == 0 && fingers.Length > 0)   // a finger comes down: the EventSystem passes it to the UI under it
+            EngineHost.PointerDown(fingers[0]);
         EngineHost.SetTouches(fingers);
         Frames(1);
     }
@@ -237,13 +246,27 @@ static class Commands
             EngineHost.Press(down);
     }
 
-    static void Drag(Vector2 from, Vector2 to, int steps)
+    // hold: the finger stays down at the end (until release)
+    static void Drag(Vector2 from, Vector2 to, int steps, bool hold = false)
     {
         Touch(from);
         for (int i = 1; i <= steps; i++)
             Touch(Vector2.Lerp(from, to, (float)i / steps));
         Touch(to);
-        Touch();
+        if (!hold)
+            Touch();
+    }
+
+    // The screen centre of the active UI object of that name (PARENT/NAME also works).
+    static Vector2 Centre(string path)
+    {
+        string[] parts = path.Split('/');
+        RectTransform rt = Under(Scene.UiRoot).Where(g => g.activeInHierarchy && g.name == parts[parts.Length - 1]
+            && (parts.Length < 2 || g.transform.parent.name == parts[parts.Length - 2])).Select(g => g.transform as RectTransform).FirstOrDefault(r => r != null);
+        if (rt == null)
+            throw new Exception("not found: " + path);
+        Vector3 s = rt.lossyScale;
+        return (Vector2)rt.position + Vector2.Scale(new Vector2(0.5f, 0.5f) - rt.pivot, Vector2.Scale(rt.sizeDelta, s));
     }
 
     static void Zoom(Vector2 centre, float factor)

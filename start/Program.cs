@@ -12,6 +12,7 @@ static class Program
         string script = Configure(args);
         if (script == "--help")
             return 0;
+        UnityEngine.Random.InitState(Environment.TickCount);   // as Unity seeds it per run (a created mandala's name is random)
         Scene.Build();
         TextReader input = script != null ? File.OpenText(script) : Console.In;
         bool echo = script != null || Console.IsInputRedirected;
@@ -26,14 +27,14 @@ static class Program
             int i = Array.IndexOf(args, "--" + name);
             if (i >= 0)
                 return i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[i + 1] : "1";
-            string env = Environment.GetEnvironmentVariable("MANDALA_" + name.ToUpperInvariant());
+            string env = Environment.GetEnvironmentVariable("MANDALA_" + name.ToUpperInvariant().Replace('-', '_'));
             return string.IsNullOrEmpty(env) ? null : env;
         }
         bool Flag(string name) { string v = Opt(name); return v != null && v != "0" && v.ToLowerInvariant() != "false"; }
 
         if (Flag("help"))
         {
-            Console.WriteLine("Start [--width 768] [--height 1024] [--lang English] [--offline] [--installed a,b] [--api 28]\n" +
+            Console.WriteLine("Start [--width 768] [--height 1024] [--lang English] [--offline] [--installed a,b] [--api 28] [--refuse-permission]\n" +
                 "      [--memory 3000] [--data DIR (default: TEMP/mandala-data)] [--resources DIR] [--server HOST:PORT] [--script FILE] [--verbose]\n" +
                 "Each also from MANDALA_WIDTH, MANDALA_LANG, ... Then commands, one a line: type help.");
             return "--help";
@@ -43,6 +44,7 @@ static class Program
         EngineHost.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Opt("lang") ?? "English", true);
         EngineHost.Online = !Flag("offline");
         EngineHost.AndroidApiLevel = int.Parse(Opt("api") ?? "28");
+        EngineHost.RefuseStoragePermission = Flag("refuse-permission");
         EngineHost.SystemMemoryMB = int.Parse(Opt("memory") ?? "3000");
         foreach (string p in (Opt("installed") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             EngineHost.InstallPackage(p);

@@ -14,6 +14,7 @@ static partial class Scene
         mainCam = Cam("Main Camera", ~(1 << ui), true);
         mainCam.gameObject.tag = "MainCamera";
         cleanCam = Cam("CleanCamera", ~(1 << ui) & ~(1 << stamps), false);   // the drawing without stamps
+        cleanCam.backgroundColor = new Color(1, 1, 1, 0);   // clear where nothing is drawn: a created mandala's png
         fullCam = Cam("FullCamera", ~(1 << ui), false);
         CameraControl cameraControl = mainCam.gameObject.AddComponent<CameraControl>();
         Set(cameraControl, "cameras", new[] { mainCam, cleanCam, fullCam });
@@ -39,13 +40,13 @@ static partial class Scene
         StampDrawer stampDrawer = Go("stampDrawerObject", null).AddComponent<StampDrawer>();
         Go("eraserDrawerObject", null).AddComponent<EraserDrawer>();
 
-        // under the canvas while a stamp is dragged: drop it there to delete it
+        // under the canvas while a stamp is dragged: drop it there to delete it (DrawerMain draws the dragged stamp at 1002)
         GameObject basketBackground = Go("StampWastebasket", null, 0, 0, false);
-        Sprite(basketBackground, Pixel(Color.white), "Stamps", 32000, new Color(0.9f, 0.9f, 0.9f));
+        Sprite(basketBackground, Pixel(Color.white), "Stamps", 1000, new Color(0.9f, 0.9f, 0.9f));
         wastebasket = basketBackground.AddComponent<StampWastebasket>();
         GameObject basket = Go("basket", basketBackground.transform);
         wastebasket.basket = basket;
-        wastebasket.basketRenderer = Sprite(basket, Pixel(Color.white), "Stamps", 32001, Color.gray);
+        wastebasket.basketRenderer = Sprite(basket, Pixel(Color.white), "Stamps", 1001, Color.gray);
         wastebasket.baseBasketColor = Color.gray;
         wastebasket.activeColor = Color.red;
 

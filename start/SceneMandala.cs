@@ -1,4 +1,4 @@
-// The mandala creator (minimal for now): its six drawers, tools, segments slider, helper lines, OK.
+// The mandala creator: its six drawers, tool toggles, segments slider, helper lines, home, undo, OK.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,7 +20,8 @@ static partial class Scene
 
         Transform top = functionBarCreator.transform;
         float bw = W / 9f, bh = H * 0.08f;
-        CanvasButton("CreatorHomeButton", top, 0, mandalaCreator, "handleHomeButtonWhenCreating");
+        // home asks to save through the store, as OK asks to colour (the back key takes handleHomeButtonWhenCreating)
+        CanvasButton("CreatorHomeButton", top, 0, store, "TrySaveCreatedMandala");
         CanvasButton("CreatorUndoButton", top, bw, drawerMain, "UndoLastDraw");
         GameObject ok = CanvasButton("OkButton", top, 8 * bw, store, "TryCreateColoringPageFromMandala");
         GameObject okInactive = Img("OkButtonInactive", top, 8 * bw, 0, bw, bh, Color.gray).gameObject;
@@ -61,5 +62,22 @@ static partial class Scene
         Set(mandalaCreator, "higlightedHelperlineColor", new Color(0.2f, 0.6f, 1f, 0.8f));
         Set(mandalaCreator, "passiveHelperLineColor", new Color(0.6f, 0.6f, 0.6f, 0.4f));
         Set(windowManager, "MandalaCreationHelperLines", helperLines);
+        mandalaHelperLines = helperLines;
+    }
+
+    static GameObject mandalaHelperLines;
+
+    // What the creator shows: segments, helper lines, finished mandala lines (one per rotated copy), OK.
+    public static string MandalaStatus()
+    {
+        int helpers = 0, lines = 0;
+        foreach (Transform t in mandalaHelperLines.transform)
+            if (t.gameObject.activeInHierarchy)
+                helpers++;
+        foreach (Transform t in RotationCenter.Instance.transform)
+            if (t.gameObject.activeSelf && t.gameObject.layer == LayerMask.NameToLayer("CreatedColoringPage") && t.GetComponent<MeshFilter>().sharedMesh.vertexCount > 0)
+                lines++;
+        return MandalaCreator.Instance.NumberOfSegments + " segments, " + helpers + " helper lines shown, " + lines + " lines drawn, OK " +
+            (MandalaCreator.Instance.IsMandalaAvailableForColoring ? "active" : "inactive");
     }
 }

@@ -57,7 +57,6 @@ static partial class Scene
         PBtn(p, "Close", popupManager, "ShowGetEmailPopup", false);
 
         p = Popup(root, PopupType.EbookPromo);
-        PBtn(p, "Buy", ebook, "BuyEbook");
         PBtn(p, "Close", popupManager, "ShowEbookPromoPopup", false);
 
         p = Popup(root, PopupType.Review);

@@ -16,20 +16,31 @@ static class Status
         WindowManager wm = WindowManager.instance;
         string shown = new[] { Scene.IndexPage, Scene.SelectPage, Scene.CanvasGui }.First(Scene.PageShown).name;
         P("page", wm.ActivePage + " (showing " + shown + ")");
-        P("popup", PopupScreen.CurrentlyOpenPopup + (Scene.WaitPanel.activeSelf ? " (wait panel shown)" : ""));
+        string note = PopupScreen.CurrentlyOpenPopup == PopupType.Notification ? " \"" + string.Join(" ", PopupManager.instance.NotificationText.text.Split(new[] { '\r', '\n', ' ' }, StringSplitOptions.RemoveEmptyEntries)) + "\"" : "";
+        P("popup", PopupScreen.CurrentlyOpenPopup + note + (Scene.WaitPanel.activeSelf ? " (wait panel shown)" : ""));
         DrawerMain dm = DrawerMain.instance;
         string tool = dm.ActiveDrawingMode.ToString();
         if (wm.ActivePage == "mandalacreator" && MandalaCreator.Instance.ActiveCreatorDrawingTool != null)
             tool = MandalaCreator.Instance.ActiveCreatorDrawingTool.GetType().Name;
         P("tool", tool);
+        if (wm.ActivePage == "mandalacreator")
+            P("mandala", Scene.MandalaStatus());
         Color32 c = dm.CurColor;
         P("colour", "#" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2"));
+        P("colour bar", Scene.ColorbarStatus());
+        string[] stamps = Scene.StampStatus();
+        for (int i = 0; i < stamps.Length; i += 2)
+            P(stamps[i], stamps[i + 1]);
         string[] promo = { "ReviewButton", "NoAdsButton", "MoreAppsButton", "FacebookShareAppButton", "FacebookOpenPageButton", "EbookIndexButton" };
         P("index buttons", string.Join(", ", promo.Where(b => ((GameObject)Scene.Get(wm, b)).activeSelf)));
         GameObject gallery = (GameObject)Scene.Get(wm, "galleryButton");
         Sprite gs = gallery.GetComponent<Image>().sprite;
         P("gallery button", (gallery.GetComponent<Button>().enabled ? "active" : "grey") + " (" + (gs == null ? "no sprite" : gs.name) + ")");
         P("store", ColoringPageStore.Instance.ActiveStoreMode + (ColoringPageStore.Instance.IsPremiumBought ? ", premium bought" : ""));
+        P("ads", (AdinCube.Banner.Shown ? "banner" : "no banner") + ", canvas from y=" + CanvasBackground.Instance.CanvasMinY +
+            (AdvertisingManager.Instance.BusyWithInterstitial ? ", interstitial showing" : ""));
+        if (PopupScreen.CurrentlyOpenPopup == PopupType.NoAds || PopupScreen.CurrentlyOpenPopup == PopupType.NoAdsPromo)
+            P("price", SettingsLocale.instance.priceText.text);
 
         InitColoringpageIndex index = InitColoringpageIndex.instance;
         List<string> pages = Thumbs("ClearColoringpageLayoutGroup").Select(t =>

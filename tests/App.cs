@@ -20,6 +20,11 @@ sealed class App : IDisposable
 
     public App(string data, params string[] args)
     {
+        if (data != null && data.StartsWith("--"))   // new App("--opt", ...) binds here: it is an option, not a folder
+        {
+            args = new[] { data }.Concat(args).ToArray();
+            data = null;
+        }
         Data = data ?? Directory.CreateTempSubdirectory("mandala-test").FullName;
         EngineHost.Reset();
         ResetStatics();
@@ -56,6 +61,36 @@ sealed class App : IDisposable
         Texture2D t = new Texture2D(2, 2);
         t.LoadImage(File.ReadAllBytes(file));
         return t;
+    }
+
+    // The placeholder Resources with the first list page drawn as a page with lines: a frame around
+    // four squares (512 x 512 pixels, lines 6 wide at the edges and through the middle).
+    public const string LinedPage = "Olga_Markova_simple1-01";
+    static string linedResources;
+
+    public static string LinedResources()
+    {
+        if (linedResources != null)
+            return linedResources;
+        string source = typeof(App).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "Resources").Value;
+        string dir = Directory.CreateTempSubdirectory("mandala-resources").FullName;
+        foreach (string f in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(dir, Path.GetRelativePath(source, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        Texture2D page = new Texture2D(512, 512, TextureFormat.ARGB32, false);
+        Color32[] pixels = new Color32[512 * 512];
+        for (int y = 0; y < 512; y++)
+            for (int x = 0; x < 512; x++)
+                if (x < 6 || y < 6 || x >= 506 || y >= 506 || Math.Abs(x - 256) < 3 || Math.Abs(y - 256) < 3)
+                    pixels[y * 512 + x] = new Color32(0, 0, 0, 255);
+        page.SetPixels32(pixels);
+        byte[] png = page.EncodeToPNG();
+        foreach (string size in new[] { "1024", "480" })
+            File.WriteAllBytes(Path.Combine(dir, "ColoringPages", size, LinedPage + ".bytes"), png);
+        return linedResources = dir;
     }
 
     public void Dispose()

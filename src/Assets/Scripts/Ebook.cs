@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Billing;
 
 public class Ebook : Singleton<Ebook>
 {
@@ -18,47 +17,12 @@ public class Ebook : Singleton<Ebook>
         get { return SettingsTheme.IsEbookAvailable && CurrentStatus == default(EbookPurchaseStatus); }
     }
 
-    public string EmailAddress
+    // the address collected for the mail
+    private string EmailAddress
     {
         get { return PlayerPrefs.GetString("ebookEmail"); }
     }
     #endregion
-
-    // buy button of the e-book promo popup
-    public void BuyEbook()
-    {
-        BillingStore.Purchase("ebook" + SettingsTheme.EbookID, onPurchaseDone);
-    }
-
-    private void onPurchaseDone(bool paid)
-    {
-        if (paid)
-        {
-            Tracking.instance.logEbookEvent("Ebook bought");
-            CurrentStatus = EbookPurchaseStatus.PaymentSucces;
-            PopupManager.instance.OpenPopup(PopupType.GetEmail);
-        }
-        else
-        {
-            PopupManager.instance.ShowNotification("The purchase did not succeed. Please try again later.");
-        }
-    }
-
-    // send button of the get-email popup, with the address typed in it
-    public void CollectEmailAddress(string address)
-    {
-        address = address.Trim();
-        if (!address.Contains("@") || address.StartsWith("@") || address.EndsWith("@"))
-        {
-            PopupManager.instance.ShowNotification("Please enter a valid e-mail address.");
-            return;
-        }
-
-        PlayerPrefs.SetString("ebookEmail", address);
-        CurrentStatus = EbookPurchaseStatus.MailAdresCollected;
-        PopupManager.instance.CloseAllPopups();
-        StartCoroutine(CallWebserviceSendEmail());
-    }
 
     // asks the company server to mail the e-book to the collected address
     public IEnumerator CallWebserviceSendEmail()

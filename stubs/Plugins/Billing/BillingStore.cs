@@ -7,7 +7,7 @@ namespace Billing
 {
     public static class BillingStore
     {
-        static readonly List<string> owned = new List<string>();
+        static List<string> owned = new List<string>();   // not readonly: a new run starts with nothing owned
 
         // Test-only: purchases succeed (and are then owned, so they can be restored).
         public static bool TestMakePurchasesSucceed;

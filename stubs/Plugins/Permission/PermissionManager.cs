@@ -1,5 +1,5 @@
-// Stand-in for the Android runtime-permission plug-in (PermissionManager): answers at once, granting
-// unless the host refuses storage access (EngineHost.RefuseStoragePermission).
+// Stand-in for the Android runtime-permission plug-in (PermissionManager): the device asks the user at once;
+// the answer is a grant unless the host refuses storage access (EngineHost.RefuseStoragePermission).
 using System;
 using UnityEngine;
 
@@ -12,6 +12,7 @@ public static class PermissionManager
     public static void GrantPermission(AndroidPermission permission)
     {
         bool granted = !(permission == AndroidPermission.WRITE_EXTERNAL_STORAGE && EngineHost.RefuseStoragePermission);
+        EngineHost.Output("permission " + permission + ": " + (granted ? "granted" : "refused"));
         if (PermissionRequestCallback != null) PermissionRequestCallback(granted);
     }
 }

@@ -25,7 +25,7 @@ namespace Vectrosity
 
         public float lineWidth;
         public float textureScale;
-        public Color color = Color.white;
+        Color lineColor = Color.white;
         public int drawStart;
         public int drawEnd;
 
@@ -74,7 +74,15 @@ namespace Vectrosity
             line = null;
         }
 
-        public void SetColor(Color c) { color = c; }
+        // As in Vectrosity, a new colour also recolours what is drawn.
+        public Color color { get { return lineColor; } set { SetColor(value); } }
+        public void SetColor(Color c) { lineColor = c; Recolour(); }
+        void Recolour()
+        {
+            var colors = new Color[mesh.vertexCount];
+            for (int i = 0; i < colors.Length; i++) colors[i] = lineColor;
+            mesh.colors = colors;
+        }
         public void SetWidth(float width) { lineWidth = width; }
 
         // All points on the ellipse, starting at the top and going clockwise; the last point closes it.
@@ -140,11 +148,9 @@ namespace Vectrosity
             if (drawn > 1 && step == 1 && joins != Joins.None && points[start] == points[end])
                 Join(verts, tris, points[end], prev, first);
 
-            var colors = new Color[verts.Count];
-            for (int i = 0; i < colors.Length; i++) colors[i] = color;
             mesh.Clear();
             mesh.vertices = verts.ToArray();
-            mesh.colors = colors;
+            Recolour();
             mesh.triangles = tris.ToArray();
         }
 

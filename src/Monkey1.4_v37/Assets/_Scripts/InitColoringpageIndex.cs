@@ -416,7 +416,7 @@ public class InitColoringpageIndex : MonoBehaviour
 		
 		if (Empty)
 		{
-			dirfiles =System.IO.Directory.GetFileSystemEntries(MonkeysPath.SavingDataPath + "/" + Singleton<SaveLoad>.Instance.SubDirectoryClear);
+			dirfiles =System.IO.Directory.GetFileSystemEntries(MonkeysPath.SavingDataPath + "/" + Singleton<SaveLoad>.Instance.SubDirectoryClear).Concat(System.IO.Directory.GetFileSystemEntries(MonkeysPath.SavingDataPath + "/mystery")).ToArray();
 			
 			foreach(string file in dirfiles){
 				// Check if file has png extension.
