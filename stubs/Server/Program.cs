@@ -1,12 +1,13 @@
 // Stand-in for the company server: serves the app settings (an IniSettings XML document read from a
 // file at each request) at /appsettings8/ and takes the e-book mail request at /ebooksendmail/
 // (printed, answered OK). Usage: Server [--port N] [--settings FILE]   (defaults 5080, settings.xml)
+// Listen and Serve also run it inside another program (the tests) on a thread of its own.
 using System;
 using System.IO;
 using System.Net;
 using System.Text;
 
-static class Program
+public static class SettingsServer
 {
     static int Main(string[] args)
     {
@@ -19,14 +20,28 @@ static class Program
             else { Console.Error.WriteLine("usage: Server [--port N] [--settings FILE]"); return 2; }
         }
 
+        HttpListener listener = Listen(port);
+        Console.WriteLine("server listening on 127.0.0.1:" + port + ", settings " + settingsFile);
+        Serve(listener, settingsFile);
+        return 0;
+    }
+
+    public static HttpListener Listen(int port)
+    {
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        Console.WriteLine("server listening on 127.0.0.1:" + port + ", settings " + settingsFile);
+        return listener;
+    }
 
-        while (true)
+    // Answers requests until the listener is stopped.
+    public static void Serve(HttpListener listener, string settingsFile)
+    {
+        while (listener.IsListening)
         {
-            HttpListenerContext context = listener.GetContext();
+            HttpListenerContext context;
+            try { context = listener.GetContext(); }
+            catch (Exception) when (!listener.IsListening) { return; }
             string path = context.Request.Url.AbsolutePath.TrimEnd('/') + "/";
             int status = 200;
             string body;

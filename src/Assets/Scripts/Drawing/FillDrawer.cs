@@ -122,7 +122,7 @@ public class FillDrawer : Singleton<FillDrawer>, IDrawer
 	{
 		bool[] lines = Coloring.Instance.boolReadingColor;
 		int w = canvasWidth;
-		if (lines == null || lines.Length < fillMarks.Length)
+		if (lines == null || lines.Length < fillMarks.Length || lines[seedY * w + seedX])
 			return null;
 
 		fillNumber++;
