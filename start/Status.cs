@@ -18,6 +18,11 @@ static class Status
         P("page", wm.ActivePage + " (showing " + shown + ")");
         string note = PopupScreen.CurrentlyOpenPopup == PopupType.Notification ? " \"" + string.Join(" ", PopupManager.instance.NotificationText.text.Split(new[] { '\r', '\n', ' ' }, StringSplitOptions.RemoveEmptyEntries)) + "\"" : "";
         P("popup", PopupScreen.CurrentlyOpenPopup + note + (Scene.WaitPanel.activeSelf ? " (wait panel shown)" : ""));
+        PopupScreen open = Scene.Popups.FirstOrDefault(p => p.Type == PopupScreen.CurrentlyOpenPopup && p.Type != PopupType.Notification);
+        string shows = open == null ? "" : string.Join(", ", open.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text))
+            .Select(t => "\"" + t.text.Trim() + "\"").Concat(open.GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => "icon " + i.sprite.name)));
+        if (shows != "")   // the open popup's texts and icon, as the user reads them
+            P("popup shows", shows);
         DrawerMain dm = DrawerMain.instance;
         string tool = dm.ActiveDrawingMode.ToString();
         if (wm.ActivePage == "mandalacreator" && MandalaCreator.Instance.ActiveCreatorDrawingTool != null)
@@ -32,7 +37,8 @@ static class Status
         for (int i = 0; i < stamps.Length; i += 2)
             P(stamps[i], stamps[i + 1]);
         string[] promo = { "ReviewButton", "NoAdsButton", "MoreAppsButton", "FacebookShareAppButton", "FacebookOpenPageButton", "EbookIndexButton" };
-        P("index buttons", string.Join(", ", promo.Where(b => ((GameObject)Scene.Get(wm, b)).activeSelf)));
+        P("index buttons", string.Join(", ", promo.Where(b => ((GameObject)Scene.Get(wm, b)).activeSelf).Select(b =>
+            { Text t = ((GameObject)Scene.Get(wm, b)).GetComponentInChildren<Text>(); return t != null && t.text != "" ? b + " \"" + t.text + "\"" : b; })));
         GameObject gallery = (GameObject)Scene.Get(wm, "galleryButton");
         Sprite gs = gallery.GetComponent<Image>().sprite;
         P("gallery button", (gallery.GetComponent<Button>().enabled ? "active" : "grey") + " (" + (gs == null ? "no sprite" : gs.name) + ")");
@@ -55,7 +61,9 @@ static class Status
         P("intents started", string.Join(" | ", EngineHost.StartedIntents));
         P("notifications (" + AndroidNotifications.Scheduled.Count + ")", string.Join(" | ", AndroidNotifications.Scheduled.GroupBy(n => n.Title + " - " + n.Text)
             .Select(g => g.Key + " (in " + string.Join(", ", g.Select(n => n.Delay.TotalHours + "h")) + ")")));
-        P("analytics hits", GoogleAnalyticsV4.Hits.Count + (GoogleAnalyticsV4.Hits.Count > 0 ? ", last: " + GoogleAnalyticsV4.Hits.Last() : ""));
+        List<string> events = GoogleAnalyticsV4.Hits.Where(h => h.StartsWith("event ")).Select(h => h.Substring(6)).ToList();
+        P("analytics screens", string.Join(", ", GoogleAnalyticsV4.Hits.Where(h => h.StartsWith("screen ")).Select(h => h.Substring(7))));
+        P("analytics events (" + events.Count + ")", string.Join(" | ", events.Skip(Math.Max(0, events.Count - 3))) + (events.Count > 3 ? " (last 3)" : ""));
         if (EngineHost.Errors.Count > 0)
             P("errors", EngineHost.Errors.Count);
     }

@@ -30,7 +30,8 @@ sealed class App : IDisposable
         ResetStatics();
         EngineHost.InstalledPackages.Clear();
         Console.SetOut(output);
-        Program.Configure(new[] { "--data", Data }.Concat(args).ToArray());
+        // no settings server unless a test names one: the app keeps its own settings
+        Program.Configure(new[] { "--data", Data }.Concat(args).Concat(new[] { "--server", "127.0.0.1:1" }).ToArray());
         Scene.Build();
         Frames(10);
     }

@@ -41,7 +41,7 @@ public static class SettingsServer
         {
             HttpListenerContext context;
             try { context = listener.GetContext(); }
-            catch (Exception) when (!listener.IsListening) { return; }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException) { return; }   // stopped
             string path = context.Request.Url.AbsolutePath.TrimEnd('/') + "/";
             int status = 200;
             string body;

@@ -1,5 +1,6 @@
 // Stand-in for the Google Analytics v4 Unity plug-in (GoogleAnalyticsV4, EventHitBuilder,
-// AppViewHitBuilder): keeps every hit as a line in GoogleAnalyticsV4.Hits, readable by the host.
+// AppViewHitBuilder): keeps every hit as a line in GoogleAnalyticsV4.Hits, readable by the host
+// (an event's label and value only where they add to its action).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,7 +15,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
     {
-        Hits.Add("event " + eventCategory + " / " + eventAction + " / " + eventLabel + " / " + value);
+        Hits.Add("event " + eventCategory + " / " + eventAction + (eventLabel != "" && eventLabel != eventAction ? " / " + eventLabel : "") + (value != 0 ? " / " + value : ""));
     }
 
     public void LogEvent(EventHitBuilder builder)
