@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using UnityEngine;
 using Xunit;
 
 public class PromoTests
@@ -50,7 +49,6 @@ public class PromoTests
         finally
         {
             server.Stop();
-            EngineHost.ServerAddress = "127.0.0.1:5080";
         }
     }
 
