@@ -27,8 +27,8 @@ public class StampTests
             // another stamp of the bar, the largest size (2x)
             s = app.Do("press common_sheet_0", "drag stamp4 500 450", "status");
             Assert.Contains("stamps: General stamps_flowers_1 at 300,700 size 116, common_sheet_0 at 500,450 size 232\n", s);
-            // undo takes the new stamp away; one dropped under the canvas is not placed
-            s = app.Do("press UndoButton", "press common_sheet_0", "drag stamp2 500 150", "status");
+            // undo takes the new stamp away
+            s = app.Do("press UndoButton", "status");
             Assert.Contains("stamps: General stamps_flowers_1 at 300,700 size 116\n", s);
         }
     }

@@ -27,11 +27,7 @@ public class AdvertisingManager : Singleton<AdvertisingManager>
 
     void Start()
     {
-        appLovinEventHandler handler = FindObjectOfType<appLovinEventHandler>();
-        if (handler == null)
-            handler = new GameObject("appLovinEventHandler").AddComponent<appLovinEventHandler>();
-
-        AppLovin.SetUnityAdListener(handler.gameObject.name);
+        AppLovin.SetUnityAdListener(FindObjectOfType<appLovinEventHandler>().gameObject.name);
         AppLovin.InitializeSdk();
         initInterstitials();
 

@@ -57,12 +57,6 @@ public class StampDrawer : MonoBehaviour, IDrawer
 		if (currentStamp == null)
 			return;
 
-		//dropped under the canvas: no stamp
-		if (currentStamp.transform.position.y < CanvasBackground.Instance.CanvasMinY)
-		{
-			CancelCurrentDrawingAction();
-			return;
-		}
 		DrawerMain.instance.addToUndoStack(new UndoStackObject(currentStamp, UndoAction.createobject));
 		currentStamp = null;
 	}
@@ -108,9 +102,7 @@ public class StampDrawer : MonoBehaviour, IDrawer
 	{
 		GameObject stamp = new GameObject(sprite.name);
 		stamp.tag = "StampObject";
-		int stampLayer = LayerMask.NameToLayer("Stamps");
-		if (stampLayer >= 0)
-			stamp.layer = stampLayer;
+		stamp.layer = LayerMask.NameToLayer("Stamps");
 
 		stamp.transform.SetParent(ZoomContainer.Instance.transform, false);
 		stamp.transform.localScale = scale;
