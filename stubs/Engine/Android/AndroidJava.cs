@@ -197,8 +197,6 @@ namespace UnityEngine
             act["getExternalFilesDir"] = (o, a) =>
                 Dir(a[0] == null ? Application.persistentDataPath : Path.Combine(Application.persistentDataPath, (string)a[0]));
             act["getPackageManager"] = (o, a) => packageManager ?? (packageManager = Make("android.content.pm.PackageManager"));
-            act["getApplicationContext"] = (o, a) => o;
-            act["getPackageName"] = (o, a) => Application.identifier;
             act["startActivity"] = (o, a) => StartActivity((AndroidJavaObject)a[0]);
 
             Def("android.content.pm.PackageManager").Methods["getLaunchIntentForPackage"] = (o, a) =>
@@ -230,7 +228,6 @@ namespace UnityEngine
             intent.Methods["setType"] = (o, a) => Chain(o, "type", a[0]);
             intent.Methods["setPackage"] = (o, a) => Chain(o, "package", a[0]);
             intent.Methods["setFlags"] = (o, a) => Chain(o, "flags", (int)a[0]);
-            intent.Methods["addFlags"] = (o, a) => Chain(o, "flags", (o.fields.ContainsKey("flags") ? (int)o.fields["flags"] : 0) | (int)a[0]);
             intent.Methods["putExtra"] = (o, a) =>
             {
                 Extras(o)[(string)a[0]] = a[1];
@@ -254,19 +251,15 @@ namespace UnityEngine
                 if (path == null) throw new AndroidJavaException("java.lang.NullPointerException");
                 o.fields["path"] = JavaPath(path);
             };
-            file.Methods["getPath"] = (o, a) => F(o, "path");
             file.Methods["toString"] = (o, a) => F(o, "path");
-            file.Methods["getAbsolutePath"] = (o, a) => Path.IsPathRooted(F(o, "path")) ? F(o, "path") : Path.GetFullPath(F(o, "path"));
             file.Methods["getCanonicalPath"] = (o, a) => JavaPath(Path.GetFullPath(F(o, "path")));
 
             // FileProvider gives a content Uri that remembers the file behind it.
-            Func<object[], object> uriForFile = a =>
+            Def("android.support.v4.content.FileProvider").Statics["getUriForFile"] = a =>
             {
                 var path = F((AndroidJavaObject)a[2], "path");
                 return Make("android.net.Uri", "uri", "content://" + a[1] + "/" + Path.GetFileName(path), "file", Path.GetFullPath(path));
             };
-            Def("android.support.v4.content.FileProvider").Statics["getUriForFile"] = uriForFile;
-            Def("androidx.core.content.FileProvider").Statics["getUriForFile"] = uriForFile;
         }
     }
 }

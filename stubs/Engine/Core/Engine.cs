@@ -1,5 +1,5 @@
-// Stand-in for the Unity player loop: the registry of live objects, script lifecycle (Awake, OnEnable,
-// Start, Update, LateUpdate, OnDisable, OnDestroy...), coroutines, end-of-frame destruction, OnMouseDown,
+// Stand-in for the Unity player loop: the registry of live objects, script lifecycle (Awake, Start,
+// Update, OnDestroy...), coroutines, end-of-frame destruction, OnMouseDown,
 // and the host calls that drive it (EngineHost.BeginScene/EndScene/Step/Reset...).
 using System;
 using System.Collections;
@@ -10,11 +10,7 @@ namespace UnityEngine
 {
     public static partial class EngineHost
     {
-        // Other stand-ins clear their static tables here.
-        public static event Action OnReset;
-        public static bool Loading => Engine.loading;
-
-        // Between these two the start builds the scene: Awake is held back, then runs (with OnEnable) for the
+        // Between these two the start builds the scene: Awake is held back, then runs for the
         // components of active objects in the order they were added.
         public static void BeginScene() { Engine.loading = true; }
         public static void EndScene()
@@ -26,7 +22,7 @@ namespace UnityEngine
             foreach (Component c in all) if (!c.destroyed && !c.awoken && c.go.activeInHierarchy) Engine.WakeComponent(c);
         }
 
-        // One frame: time, input, OnMouseDown, Start, Update, coroutines, LateUpdate, end of frame, destroys.
+        // One frame: time, input, OnMouseDown, Start, Update, coroutines, destroys.
         public static void Step()
         {
             Time.Advance(FrameTime);
@@ -36,12 +32,9 @@ namespace UnityEngine
             foreach (MonoBehaviour b in bs) if (!b.started && Engine.Ready(b)) { b.started = true; Engine.Call(b, Engine.START); }
             foreach (MonoBehaviour b in bs) if (b.started && Engine.Ready(b)) Engine.Call(b, Engine.UPDATE);
             WWW.CompletePending();
-            Engine.RunRoutines(false);
-            foreach (MonoBehaviour b in bs) if (b.started && Engine.Ready(b)) Engine.Call(b, Engine.LATE);
-            Engine.RunRoutines(true);
+            Engine.RunRoutines();
             Engine.DestroyDue();
         }
-        public static void Frames(int n) { for (int i = 0; i < n; i++) Step(); }
 
         // Fingers on the screen from the next frame on (pixels, origin bottom-left); point i is finger i,
         // no points = no finger. The first finger is also the mouse.
@@ -64,7 +57,6 @@ namespace UnityEngine
             Time.Reset(); Input.Reset(); LayerMask.SetNames(null); PlayerPrefs.Unload(); WWW.Abandon();
             Random.InitState(RandomSeed); Screen.fullScreen = true;
             OpenedUrls.Clear(); StartedIntents.Clear(); Errors.Clear(); QuitRequested = false;
-            if (OnReset != null) OnReset();
         }
     }
 
@@ -77,8 +69,8 @@ namespace UnityEngine
         internal static bool loading;
         static long lastSeq;
 
-        internal const int AWAKE = 0, START = 1, UPDATE = 2, LATE = 3, ENABLE = 4, DISABLE = 5, DESTROY = 6, MOUSEDOWN = 7, FOCUS = 8, PAUSE = 9, QUIT = 10;
-        static readonly string[] names = { "Awake", "Start", "Update", "LateUpdate", "OnEnable", "OnDisable", "OnDestroy", "OnMouseDown", "OnApplicationFocus", "OnApplicationPause", "OnApplicationQuit" };
+        internal const int AWAKE = 0, START = 1, UPDATE = 2, DESTROY = 3, MOUSEDOWN = 4, FOCUS = 5, PAUSE = 6, QUIT = 7;
+        static readonly string[] names = { "Awake", "Start", "Update", "OnDestroy", "OnMouseDown", "OnApplicationFocus", "OnApplicationPause", "OnApplicationQuit" };
         static readonly Dictionary<Type, MethodInfo[]> cache = new Dictionary<Type, MethodInfo[]>();
         static readonly Dictionary<string, MethodInfo> named = new Dictionary<string, MethodInfo>();
 
@@ -113,7 +105,7 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartRoutine(mb, e, m.Name);
+                if (r is IEnumerator e && target is MonoBehaviour mb) StartRoutine(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
         }
@@ -127,18 +119,16 @@ namespace UnityEngine
 
         internal static void WakeComponent(Component c)
         {
-            bool first = !c.awoken;
+            if (c.awoken) return;
             c.awoken = true;
-            if (!(c is MonoBehaviour mb)) return;
-            if (first) Call(mb, AWAKE);
-            if (mb.on && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, ENABLE);
+            if (c is MonoBehaviour mb) Call(mb, AWAKE);
         }
         static void Subtree(GameObject g, List<GameObject> l)
         {
             l.Add(g);
             foreach (Transform c in g.tf.children) if (c.go.selfActive) Subtree(c.go, l);
         }
-        // g's hierarchy became active (Awake the first time, OnEnable) or inactive (OnDisable, coroutines stop).
+        // g's hierarchy became active (Awake the first time) or inactive (coroutines stop).
         internal static void ActiveChanged(GameObject g, bool active)
         {
             var l = new List<GameObject>();
@@ -147,11 +137,7 @@ namespace UnityEngine
                 foreach (Component c in o.comps.ToArray())
                 {
                     if (active) { if (!loading && !c.destroyed && o.activeInHierarchy) WakeComponent(c); }
-                    else if (c is MonoBehaviour mb)
-                    {
-                        if (mb.awoken && mb.on) Call(mb, DISABLE);
-                        StopAll(mb);
-                    }
+                    else if (c is MonoBehaviour mb) StopAll(mb);
                 }
         }
 
@@ -180,8 +166,8 @@ namespace UnityEngine
             if (best != null) foreach (Component c in best.comps.ToArray()) if (c is MonoBehaviour mb && mb.isActiveAndEnabled) Call(mb, MOUSEDOWN);
         }
 
-        // Coroutines: kind 0 = next frame, 1 = game seconds, 2 = end of frame, 3 = another coroutine.
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, string method)
+        // Coroutines: kind 0 = next frame, 1 = game seconds, 2 = another coroutine.
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
         {
             if (e == null) throw new NullReferenceException("routine is null");
             if (owner.go == null || !owner.go.activeInHierarchy || owner.destroyed)
@@ -189,7 +175,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { routine = e, owner = owner, method = method };
+            var c = new Coroutine { routine = e, owner = owner };
             routines.Add(c);
             Resume(c);
             return c;
@@ -215,11 +201,11 @@ namespace UnityEngine
                 if (child != null)
                 {
                     if (child.done) continue;
-                    child.waiters.Add(c); c.kind = 3; return;
+                    child.waiters.Add(c); c.kind = 2; return;
                 }
                 var ws = y as WaitForSeconds;
                 if (ws != null) { c.kind = 1; c.until = Time.time + ws.seconds; }
-                else c.kind = y is WaitForEndOfFrame ? 2 : 0;
+                else c.kind = 0;
                 return;
             }
         }
@@ -230,13 +216,10 @@ namespace UnityEngine
         }
         internal static void StopRoutine(Coroutine c) { c.done = true; routines.Remove(c); }
         internal static void StopAll(MonoBehaviour mb) { foreach (Coroutine c in routines.ToArray()) if (c.owner == mb) StopRoutine(c); }
-        internal static void RunRoutines(bool endOfFrame)
+        internal static void RunRoutines()
         {
             foreach (Coroutine c in routines.ToArray())
-            {
-                if (c.done) continue;
-                if (endOfFrame ? c.kind == 2 : c.frame < Time.frameCount && (c.kind == 0 || c.kind == 1 && Time.time >= c.until)) Resume(c);
-            }
+                if (!c.done && c.frame < Time.frameCount && (c.kind == 0 || c.kind == 1 && Time.time >= c.until)) Resume(c);
         }
 
         internal static void DestroyDue()
@@ -251,14 +234,13 @@ namespace UnityEngine
             else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (o is Component c)
             {
-                if (c is MonoBehaviour mb) Dying(mb, c.go.activeInHierarchy);
+                if (c is MonoBehaviour mb) Dying(mb);
                 c.go.comps.Remove(c); c.destroyed = true; c.OnEngineDestroy();
             }
             else { o.destroyed = true; o.OnEngineDestroy(); }
         }
-        static void Dying(MonoBehaviour mb, bool active)
+        static void Dying(MonoBehaviour mb)
         {
-            if (mb.awoken && mb.on && active) Call(mb, DISABLE);
             if (mb.awoken) Call(mb, DESTROY);
             StopAll(mb); behaviours.Remove(mb);
         }
@@ -266,9 +248,8 @@ namespace UnityEngine
         {
             var l = new List<GameObject>();
             All(g, l);
-            bool[] act = l.ConvertAll(o => o.activeInHierarchy).ToArray();
-            for (int i = 0; i < l.Count; i++)
-                foreach (Component c in l[i].comps.ToArray()) if (c is MonoBehaviour mb) Dying(mb, act[i]);
+            foreach (GameObject o in l)
+                foreach (Component c in o.comps.ToArray()) if (c is MonoBehaviour mb) Dying(mb);
             g.tf.Attach(null);
             foreach (GameObject o in l)
             {
@@ -284,17 +265,13 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step; deltaTime = step * timeScale;
-            time += deltaTime; unscaledTime += step; realtimeSinceStartup += step;
+            deltaTime = step; time += step; realtimeSinceStartup += step;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; frameCount = 0; }
     }
 }

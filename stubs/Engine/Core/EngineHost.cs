@@ -22,8 +22,6 @@ namespace UnityEngine
         public static float Dpi = 320f;                   // Screen.dpi
         public static string Identifier = "com.color.mandala"; // Application.identifier
         public static string ProductName = "Mandala";     // Application.productName
-        public static string DeviceModel = "samsung SM-G960F"; // SystemInfo.deviceModel
-        public static string SceneName = "Main";          // SceneManager.GetActiveScene().name
         public static int RandomSeed = 1;                 // Random's seed at start and on Reset
         public static int WwwTimeoutMs = 10000;           // longest wait for a WWW at a frame
         public static bool Quiet;                         // silences Debug.Log/LogWarning (never errors)

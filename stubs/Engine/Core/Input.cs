@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -29,13 +28,11 @@ namespace UnityEngine
 
         public static Touch[] touches => (Touch[])cur.Clone();
         public static int touchCount => cur.Length;
-        public static Touch GetTouch(int index) => cur[index];
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
         public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) || key == KeyCode.Mouse0 && GetMouseButtonDown(0);
-        public static bool GetKey(KeyCode key) => keys.Contains(key) || key == KeyCode.Mouse0 && held;
 
         // This frame's touches from the pending points: same index = same finger (Moved/Stationary),
         // new index = Began, a finger without a point = Ended (reported this frame, gone the next).
@@ -49,7 +46,6 @@ namespace UnityEngine
             for (int i = 0; i < prev.Count || i < pending.Length; i++)
             {
                 Touch t = i < prev.Count ? prev[i] : new Touch();
-                t.deltaTime = Time.unscaledDeltaTime;
                 if (i >= pending.Length) { t.phase = TouchPhase.Ended; t.deltaPosition = Vector2.zero; }
                 else if (i < prev.Count) { t.deltaPosition = pending[i] - t.position; t.position = pending[i]; t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved; }
                 else

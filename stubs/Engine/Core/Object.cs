@@ -13,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         // Hook for stand-ins that hold resources (textures...): called once when destroyed.
         internal virtual void OnEngineDestroy() { }
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -167,7 +166,6 @@ namespace UnityEngine
             foreach (GameObject g in Engine.objects) if (!g.destroyed && g.tag == tag && g.activeInHierarchy) l.Add(g);
             return l.ToArray();
         }
-        public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
     }
 
     public partial class Component : Object
@@ -196,16 +194,7 @@ namespace UnityEngine
     public partial class Behaviour : Component
     {
         [NonSerialized] internal bool on = true;
-        public bool enabled
-        {
-            get => on;
-            set
-            {
-                if (on == value) return;
-                on = value;
-                if (this is MonoBehaviour mb && awoken && !destroyed && go != null && go.activeInHierarchy) Engine.Call(mb, value ? Engine.ENABLE : Engine.DISABLE);
-            }
-        }
+        public bool enabled { get => on; set => on = value; }
         public bool isActiveAndEnabled => on && awoken && go != null && go.activeInHierarchy;
     }
 
@@ -215,27 +204,22 @@ namespace UnityEngine
         public MonoBehaviour() { }
         public static void print(object message) => Debug.Log(message);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Engine.FindMethod(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var e = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-            return e == null ? null : Engine.StartRoutine(this, e, methodName);
+            return e == null ? null : Engine.StartRoutine(this, e);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopRoutine(routine); }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.routines.ToArray()) if (c.owner == this && c.routine == routine) Engine.StopRoutine(c); }
-        public void StopCoroutine(string methodName) { foreach (Coroutine c in Engine.routines.ToArray()) if (c.owner == this && c.method == methodName) Engine.StopRoutine(c); }
-        public void StopAllCoroutines() => Engine.StopAll(this);
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal IEnumerator routine; internal MonoBehaviour owner; internal string method;
+        internal IEnumerator routine; internal MonoBehaviour owner;
         internal bool done; internal int kind, frame; internal float until;
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
         internal Coroutine() { }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's device and player services: Screen, Application, SystemInfo, PlayerPrefs, Debug,
-// LayerMask, Animator, the 2D colliders, SceneManager and their enums. Values come from EngineHost.
+// LayerMask, Animator, the 2D colliders and their enums (and UnityEngine.SceneManagement, with nothing
+// public in it, for a `using`). Values come from EngineHost.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,7 +53,6 @@ namespace UnityEngine
     {
         public static int systemMemorySize => EngineHost.SystemMemoryMB;
         public static string operatingSystem => "Android OS 9 / API-" + EngineHost.AndroidApiLevel + " (PPR1.180610.011/G960FXXU2CRLI)";
-        public static string deviceModel => EngineHost.DeviceModel;
     }
 
     // Kept in persistentDataPath/playerprefs.txt, one "type<TAB>key<TAB>value" line each, written on each change.
@@ -134,7 +134,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
         public static int NameToLayer(string layerName) => Array.IndexOf(table, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? table[layer] ?? "" : "";
     }
 
     // Keeps its parameters; no state machine runs.
@@ -191,6 +190,5 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name { get; internal set; } public bool isLoaded => true; }
-    public static class SceneManager { public static Scene GetActiveScene() { return new Scene { name = EngineHost.SceneName }; } }
+    internal static class SceneManager { }   // only so that the namespace exists for a `using`
 }

@@ -16,9 +16,7 @@ namespace UnityEngine
         protected Transform() { }
 
         public virtual Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentTf != null ? parentTf.TransformPoint(localPosition) : localPosition;
@@ -93,14 +91,12 @@ namespace UnityEngine
             }
             return t;
         }
-        public int GetSiblingIndex() => parentTf != null ? parentTf.children.IndexOf(this) : 0;
         public void SetSiblingIndex(int i)
         {
             if (parentTf == null) return;
             List<Transform> l = parentTf.children; l.Remove(this); l.Insert(Mathf.Clamp(i, 0, l.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // AddComponent<RectTransform>() on an object with a plain Transform: the new one takes its place.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW and WWWForm: a real HTTP request in the background, always sent to
+// Stand-in for UnityEngine.WWW: a real HTTP GET in the background, always sent to
 // EngineHost.ServerAddress over http (the URL's path and query kept). It is done by the next frame:
 // EngineHost.Step waits for it (at most EngineHost.WwwTimeoutMs), so runs are deterministic.
 using System;
@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient http = new HttpClient();
         static readonly List<WWW> pending = new List<WWW>();
@@ -18,31 +18,21 @@ namespace UnityEngine
         string err;
         bool done;
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url)
         {
             this.url = url;
             if (!EngineHost.Online) { err = "Unable to resolve host"; done = true; return; }
             string target;
             try { target = "http://" + EngineHost.ServerAddress + new Uri(url).PathAndQuery; }
             catch (UriFormatException e) { err = e.Message; done = true; return; }
-            task = Send(target, postData, headers);
+            task = Send(target);
             pending.Add(this);
         }
-        async Task Send(string target, byte[] post, Dictionary<string, string> headers)
+        async Task Send(string target)
         {
             try
             {
-                var req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, target);
-                if (post != null)
-                {
-                    req.Content = new ByteArrayContent(post);
-                    string type = headers != null && headers.TryGetValue("Content-Type", out string t) ? t : "application/x-www-form-urlencoded";
-                    req.Content.Headers.TryAddWithoutValidation("Content-Type", type);
-                }
-                HttpResponseMessage resp = await http.SendAsync(req).ConfigureAwait(false);
+                HttpResponseMessage resp = await http.GetAsync(target).ConfigureAwait(false);
                 byte[] body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 data = body;
                 if (!resp.IsSuccessStatusCode) err = (int)resp.StatusCode + " " + resp.ReasonPhrase;
@@ -61,25 +51,9 @@ namespace UnityEngine
         internal static void Abandon() => pending.Clear();
 
         public string url { get; private set; }
-        public bool isDone => done;
-        public float progress => done ? 1f : 0f;
         public string error => done ? err : null;
         public byte[] bytes => done && data != null ? data : new byte[0];
         public string text => done && data != null ? Encoding.UTF8.GetString(data) : "";
         public override bool keepWaiting => !done;
-        public void Dispose() { }
-    }
-
-    public class WWWForm
-    {
-        readonly StringBuilder body = new StringBuilder();
-        public void AddField(string fieldName, string value)
-        {
-            if (body.Length > 0) body.Append('&');
-            body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
-        }
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data => Encoding.UTF8.GetBytes(body.ToString());
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 }

@@ -65,12 +65,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector2 s = View.Map(position.x, position.y);
-            return new Vector3(s.x, s.y, position.z - transform.position.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             Vector2 w = View.Inverse().Map(position.x, position.y);

@@ -141,7 +141,6 @@ namespace UnityEngine
         public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); RecalculateBounds(); } }
         public int[] triangles { get { return (int[])tris.Clone(); } set { tris = value == null ? new int[0] : (int[])value.Clone(); } }
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color32[] colors32 { get { return (Color32[])cols.Clone(); } set { cols = value == null ? new Color32[0] : (Color32[])value.Clone(); } }
         public Color[] colors
         {
             get { return Array.ConvertAll(cols, c => (Color)c); }

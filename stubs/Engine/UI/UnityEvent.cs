@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityAction, UnityEvent and the persistent calls that the Unity
+// Stand-in for UnityEngine.Events: UnityEvent and the persistent calls that the Unity
 // editor stores with a scene (the scene's wiring of buttons, toggles, sliders and scroll rects).
 using System;
 using System.Collections.Generic;
@@ -7,9 +7,6 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public enum PersistentListenerMode { EventDefined, Object, Int, Float, String, Bool }
 
     // One call wired in the scene: target, method and (for a static argument) the argument.
@@ -30,11 +27,9 @@ namespace UnityEngine.Events
     public abstract partial class UnityEventBase
     {
         [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-        [NonSerialized] List<Delegate> m_Calls;
         static readonly Dictionary<(Type, string, Type), MethodInfo> s_Methods = new Dictionary<(Type, string, Type), MethodInfo>();
 
         List<PersistentCall> Persistent { get { return m_PersistentCalls ??= new List<PersistentCall>(); } }
-        List<Delegate> Calls { get { return m_Calls ??= new List<Delegate>(); } }
 
         protected abstract Type ArgType { get; }   // the event's argument type, null for none
 
@@ -66,16 +61,9 @@ namespace UnityEngine.Events
             Persistent.Add(call);
         }
 
-        public int GetPersistentEventCount() { return Persistent.Count; }
-
-        protected void AddCall(Delegate d) { Calls.Add(d); }
-        protected void RemoveCall(Delegate d) { Calls.RemoveAll(x => x.Equals(d)); }
-        public void RemoveAllListeners() { Calls.Clear(); }
-
-        // Persistent calls first (skipping destroyed targets); returns the runtime listeners to call next.
-        protected Delegate[] InvokePersistent(object arg)
+        // The persistent calls in order, skipping destroyed targets.
+        protected void InvokePersistent(object arg)
         {
-            Delegate[] calls = Calls.ToArray();
             foreach (PersistentCall call in Persistent.ToArray())
             {
                 if (call.target == null)
@@ -94,7 +82,6 @@ namespace UnityEngine.Events
                 try { m.Invoke(call.target, args); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
-            return calls;
         }
 
         MethodInfo Resolve(PersistentCall call)
@@ -142,25 +129,13 @@ namespace UnityEngine.Events
     public partial class UnityEvent : UnityEventBase
     {
         protected override Type ArgType { get { return null; } }
-        public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
-        public void Invoke()
-        {
-            foreach (Delegate d in InvokePersistent(null))
-                ((UnityAction)d)();
-        }
+        public void Invoke() { InvokePersistent(null); }
     }
 
     [Serializable]
     public partial class UnityEvent<T0> : UnityEventBase
     {
         protected override Type ArgType { get { return typeof(T0); } }
-        public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0)
-        {
-            foreach (Delegate d in InvokePersistent(arg0))
-                ((UnityAction<T0>)d)(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0); }
     }
 }

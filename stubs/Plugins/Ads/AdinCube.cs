@@ -11,12 +11,12 @@ namespace AdinCube
     {
         static bool ready;
         static AdinCubeRewardedEventListener listener;
-        public static bool Showing { get; private set; }
+        static bool showing;
 
         public static void SetEventListener(AdinCubeRewardedEventListener l) { listener = l; }
         public static void Fetch() { }
-        public static bool IsReady() { return ready && !Showing; }
-        public static void Show() { if (IsReady()) Showing = true; }
+        public static bool IsReady() { return ready && !showing; }
+        public static void Show() { if (IsReady()) showing = true; }
 
         // Test-only: an ad is filled (or not) from now on.
         public static void SetReadyForTest(bool isReady) { ready = isReady; }
@@ -24,8 +24,8 @@ namespace AdinCube
         // Test-only: the showing video is watched to its end and closed.
         public static void CompleteForTest()
         {
-            if (!Showing) return;
-            Showing = false;
+            if (!showing) return;
+            showing = false;
             if (listener != null) listener.OnAdCompleted();
         }
     }

@@ -7,13 +7,13 @@ public static class AppLovin
 {
     static string listenerName;
     static bool ready;
-    public static bool InterstitialShowing { get; private set; }
+    static bool showing;
 
     public static void InitializeSdk() { }
     public static void SetUnityAdListener(string gameObjectName) { listenerName = gameObjectName; }
     public static void PreloadInterstitial() { }
     public static bool HasPreloadedInterstitial() { return ready; }
-    public static void ShowInterstitial() { if (ready) InterstitialShowing = true; }
+    public static void ShowInterstitial() { if (ready) showing = true; }
 
     // Test-only: interstitials are loaded (or not) from now on.
     public static void SetInterstitialReadyForTest(bool isReady) { ready = isReady; }
@@ -21,8 +21,8 @@ public static class AppLovin
     // Test-only: the user closes the showing interstitial.
     public static void CloseInterstitialForTest()
     {
-        if (!InterstitialShowing) return;
-        InterstitialShowing = false;
+        if (!showing) return;
+        showing = false;
         GameObject listener = listenerName == null ? null : GameObject.Find(listenerName);
         if (listener != null) listener.SendMessage("onAppLovinEventReceived", "HIDDENINTER");
     }

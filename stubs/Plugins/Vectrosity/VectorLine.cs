@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 
 namespace Vectrosity
 {
-    public enum LineType { Continuous, Discrete }
-    public enum Joins { Fill, Weld, None }
+    public enum LineType { Continuous }
+    public enum Joins { Fill, Weld }
     public enum EndCap { Front, Back, Both, Mirror, None }
 
     public class VectorLine
@@ -18,15 +18,12 @@ namespace Vectrosity
 
         readonly GameObject go;
         readonly Mesh mesh;
-        readonly LineType lineType;
-        readonly Joins joins;
         List<Vector3> points;
         string cap;
 
         public float lineWidth;
         public float textureScale;
         Color lineColor = Color.white;
-        public int drawStart;
         public int drawEnd;
 
         // Pads the shared list with zeros up to its capacity (callers index into lists made with one).
@@ -34,8 +31,6 @@ namespace Vectrosity
         {
             while (points.Count < points.Capacity) points.Add(Vector3.zero);
             this.points = points;
-            this.lineType = lineType;
-            this.joins = joins;
             lineWidth = width;
             drawEnd = points.Count - 1;
             go = new GameObject(name);
@@ -130,22 +125,22 @@ namespace Vectrosity
             var verts = new List<Vector3>();
             var tris = new List<int>();
             float hw = lineWidth / 2f;
-            int start = Math.Max(0, drawStart), end = Math.Min(drawEnd, points.Count - 1), step = lineType == LineType.Discrete ? 2 : 1;
+            int end = Math.Min(drawEnd, points.Count - 1);
             Vector3 prev = Vector3.zero, first = Vector3.zero;
             int drawn = 0;
-            for (int i = start; i + 1 <= end; i += step)
+            for (int i = 0; i + 1 <= end; i++)
             {
                 Vector3 a = points[i], b = points[i + 1];
                 float dx = b.x - a.x, dy = b.y - a.y, len = (float)Math.Sqrt(dx * dx + dy * dy);
                 if (len == 0f) continue;
                 var n = new Vector3(-dy / len * hw, dx / len * hw, 0f);
-                if (drawn > 0 && step == 1 && joins != Joins.None) Join(verts, tris, a, prev, n);
+                if (drawn > 0) Join(verts, tris, a, prev, n);
                 Quad(verts, tris, a + n, b + n, b - n, a - n);
                 if (drawn++ == 0) first = n;
                 prev = n;
             }
             // a closed line joins its end to its start
-            if (drawn > 1 && step == 1 && joins != Joins.None && points[start] == points[end])
+            if (drawn > 1 && points[0] == points[end])
                 Join(verts, tris, points[end], prev, first);
 
             mesh.Clear();
