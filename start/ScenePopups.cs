@@ -64,12 +64,12 @@ static partial class Scene
         PBtn(p, "Rate", popupManager, "DoRate");
         PBtn(p, "DontAsk", popupManager, "DontAskReviewPopup");
         PBtn(p, "Close", popupManager, "ShowReviewPopup", false);
-        Set(windowManager, "popupReview", p.gameObject);
+        Set(windowManager, "popupReview", p.parent.gameObject);
 
         p = Popup(root, PopupType.ReviewClean);
         PBtn(p, "Rate", popupManager, "DoRate");
         PBtn(p, "Close", popupManager, "CloseAllPopups");
-        Set(windowManager, "popupRevieClean", p.gameObject);
+        Set(windowManager, "popupRevieClean", p.parent.gameObject);
 
         p = Popup(root, PopupType.Notification);
         popupManager.NotificationText = PTxt(p, "NotificationText");
@@ -84,7 +84,7 @@ static partial class Scene
         popupManager.SpecificAppText = PTxt(p, "SpecificAppText");
         PBtn(p, "Install", popupManager, "OpenSpecificAppUrl");
         PBtn(p, "Close", popupManager, "ShowSpecificAppPopup", false);
-        Set(windowManager, "popupSpecificApp", p.gameObject);
+        Set(windowManager, "popupSpecificApp", p.parent.gameObject);
 
         p = Popup(root, PopupType.ShareDrawing);
         social.facebookButton = PBtn(p, "Facebook", saveLoad, "ShareOnNextFrame", "face");
@@ -103,7 +103,7 @@ static partial class Scene
         p = Popup(root, PopupType.OtherApps);
         PBtn(p, "com.telvafen.mandala", windowManager, "OpenAppStore", "com.telvafen.mandala");
         PBtn(p, "Close", popupManager, "ShowMorePopup", false);
-        Set(windowManager, "popupOtherApps", p.gameObject);
+        Set(windowManager, "popupOtherApps", p.parent.gameObject);
 
         p = Popup(root, PopupType.NoAds);
         locale.noadsText = PTxt(p, "noadsText");

@@ -80,6 +80,18 @@ public class PromoTests
     }
 
     [Fact]
+    public void AfterAStoreVisitThePromosStayAwayAndLeaveTheIndexFree()
+    {
+        using (App app = new App())
+        {
+            string s = app.Do("press ReviewButton", "focus lost", "focus back", "wait 2", "back", "status", "press ColoringPagesButton", "status");
+            Assert.Contains("popup: SpecificApp (its object inactive: not shown)", s);
+            Assert.DoesNotContain("cannot press", s);
+            Assert.Contains("page: selectcoloringpage", s);
+        }
+    }
+
+    [Fact]
     public void BatchPageIsHiddenBeforeItsDayAndNewForTwoDaysAfter()
     {
         const string page = "OlgaMarkova_animals_complex1-01";   // batch 1: day 2
