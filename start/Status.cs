@@ -17,9 +17,10 @@ static class Status
         string shown = new[] { Scene.IndexPage, Scene.SelectPage, Scene.CanvasGui }.First(Scene.PageShown).name;
         P("page", wm.ActivePage + " (showing " + shown + ")");
         string note = PopupScreen.CurrentlyOpenPopup == PopupType.Notification ? " \"" + string.Join(" ", PopupManager.instance.NotificationText.text.Split(new[] { '\r', '\n', ' ' }, StringSplitOptions.RemoveEmptyEntries)) + "\"" : "";
-        string unseen = Scene.Popups.Any(p => p.Type == PopupScreen.CurrentlyOpenPopup && !p.gameObject.activeInHierarchy) ? " (its object inactive: not shown)" : "";
+        PopupScreen current = Scene.Popups.FirstOrDefault(p => p.Type == PopupScreen.CurrentlyOpenPopup);
+        string unseen = current != null && !current.gameObject.activeInHierarchy ? " (its object inactive: not shown)" : "";
         P("popup", PopupScreen.CurrentlyOpenPopup + note + unseen + (Scene.WaitPanel.activeSelf ? " (wait panel shown)" : ""));
-        PopupScreen open = Scene.Popups.FirstOrDefault(p => p.Type == PopupScreen.CurrentlyOpenPopup && p.Type != PopupType.Notification);
+        PopupScreen open = current != null && current.Type != PopupType.Notification ? current : null;
         string shows = open == null ? "" : string.Join(", ", open.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text))
             .Select(t => "\"" + t.text.Trim() + "\"").Concat(open.GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => "icon " + i.sprite.name)));
         if (shows != "")   // the open popup's texts and icon, as the user reads them
