@@ -22,6 +22,7 @@ public class Puzzle : MonoBehaviour {
             Tracking.instance.logPuzzleShare("Canvas: Puzzle app not installed, popup opened");
             PopupManager.instance.OpenPopup(PopupType.PuzzleAskDownload);
             busyWithPuzzleFromCanvas = true;
+            busyWithSharingFromGallery = false;
         }
     }
 
@@ -72,6 +73,7 @@ public class Puzzle : MonoBehaviour {
             thumbNailForPuzzle = thumb;
             PopupManager.instance.OpenPopup(PopupType.PuzzleAskDownload);
             busyWithSharingFromGallery = true;
+            busyWithPuzzleFromCanvas = false;
         }
     }
 }

@@ -30,7 +30,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
         get
         {
             // Wanneer de applicatie afsluit wordt er geen nieuwe instantie meer aangemaakt.
-            // De quit status wordt true wanneer OnDestroy wordt aangeroepen.
+            // De quit status wordt true wanneer OnApplicationQuit wordt aangeroepen.
             if (applicationIsQuitting)
             {
                 Debug.LogWarning("[Singleton] Instance '" + typeof(T).ToString() + "' is al verwijderd. Zal geen nieuwe aanmaken - return null.");
@@ -74,7 +74,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
     /// <summary>
     /// Deze actie veranderd de quit status. 
     /// </summary>
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

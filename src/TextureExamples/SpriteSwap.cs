@@ -18,7 +18,7 @@ public class SpriteSwap : MonoBehaviour {
     bool setInactiveOnLoseFocus = false;
     void OnApplicationFocus(bool focusStatus)
     {
-        if (setInactiveOnLoseFocus)
+        if (setInactiveOnLoseFocus && !focusStatus)
         {
            SetInActive();
         }

@@ -34,7 +34,7 @@ public class Creditcounter : Singleton<Creditcounter> {
 				creditCount.text = i.ToString();
 			}
 		}
-		else
+		else if (noOfCredits < NoOfCreditsOld)
 		{
 			for (int i = NoOfCreditsOld; i >= noOfCredits; i--)
 			{

@@ -74,6 +74,7 @@ public class SettingsIni : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		string xml = (string) www.text;
+		www.Dispose();
         try
         {
             IniSettings test = Deserialize<IniSettings>(xml);

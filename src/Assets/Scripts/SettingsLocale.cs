@@ -431,6 +431,7 @@ public class SettingsLocale : MonoBehaviour {
 	private static string lastPartOffPromoText;
 	private void LoadOtherAppTitles()
 	{
+		OtherAppTitles.Clear();
 		switch (Application.systemLanguage)
 		{
 		case SystemLanguage.Dutch:
@@ -487,7 +488,7 @@ public class SettingsLocale : MonoBehaviour {
 
 		case SystemLanguage.Portuguese:
 			//Brazil/Portugal..
-			firstPartOffPromoText = "Nosso ";
+			firstPartOffPromoText = "Nosso";
 			lastPartOffPromoText = "livro de colorir livre.";
 			OtherAppTitles.Add("com.coloring.horse", "Cavalos");
 			OtherAppTitles.Add("com.color.cars", "Carros");
@@ -697,7 +698,7 @@ public class SettingsLocale : MonoBehaviour {
 				firstPart = firstPart + " ";
 			}
 		
-			return firstPart + " " + lastPartOffPromoText;
+			return firstPart + lastPartOffPromoText;
 		}
 	}
 

@@ -51,10 +51,10 @@ public static class Sharing
 	// it configures unity communication with can start the sharing
 	public static void Initialize()
 	{
-		packagenames.Add(sharingMethods.Facebook, "com.facebook.katana");
-		packagenames.Add(sharingMethods.Whatsapp, "com.whatsapp");
-		packagenames.Add(sharingMethods.Twitter, "com.twitter.android");
-		packagenames.Add(sharingMethods.Puzzle, SettingsIni.iniSettings.puzzle_package_name);
+		packagenames[sharingMethods.Facebook] = "com.facebook.katana";
+		packagenames[sharingMethods.Whatsapp] = "com.whatsapp";
+		packagenames[sharingMethods.Twitter] = "com.twitter.android";
+		packagenames[sharingMethods.Puzzle] = SettingsIni.iniSettings.puzzle_package_name;
 
 
 		Debug.Log("Unitytest Android version: " + AndroidVersionCode());
@@ -245,6 +245,10 @@ public static class Sharing
 		if(method == sharingMethods.Email || method == sharingMethods.General)
 		{
 			return true;
+		}
+		if (!isInitDone)
+		{
+			Initialize();
 		}
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient http = new HttpClient();
         static readonly List<WWW> pending = new List<WWW>();
@@ -55,5 +55,7 @@ namespace UnityEngine
         public byte[] bytes => done && data != null ? data : new byte[0];
         public string text => done && data != null ? Encoding.UTF8.GetString(data) : "";
         public override bool keepWaiting => !done;
+        // Drops the request and what it brought.
+        public void Dispose() { pending.Remove(this); data = null; }
     }
 }
