@@ -36,6 +36,10 @@ public class FillTests
             Assert.Equal(White, Px(s, 556, 465));
             Assert.Equal(White, Px(s, 210, 810));
             Assert.Equal(White, Px(s, 20, 465));  // outside the frame
+            // the next page opened takes the place of this one's texture
+            Texture2D page = Coloring.Instance.GetComponent<SpriteRenderer>().sprite.texture;
+            app.Do("press CanvasHomeButton", "press ColoringPagesButton", "press list/2", "wait 1");
+            Assert.True(page == null);
         }
     }
 

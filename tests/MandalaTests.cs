@@ -55,6 +55,8 @@ public class MandalaTests
             string s = app.Do("press CreatorUndoButton", "press CreatorUndoButton", "drag 384 670 384 732", "status");
             Assert.Contains("16 lines drawn", s);
             Assert.False(Dark(app.Screen().GetPixels32(), X, Y + 96));
+            // a line ending just inside the right edge looks for a line to snap to within the canvas
+            Assert.Contains("32 lines drawn", app.Do("drag 700 700 766 788", "status"));
         }
     }
 

@@ -59,16 +59,20 @@ public class SaveTests
             Assert.Equal(White, Px(clean, 556, 465 - 252));
             Assert.NotEqual(White, Px(share, 556, 465 - 252));
         }
+        // and an older drawing whose name is shorter than 14 characters
+        string older = Path.Combine(Path.GetDirectoryName(name), "page_total.png");
+        File.Copy(name + "_total.png", older);
+        File.SetLastWriteTime(older, File.GetLastWriteTime(name + "_total.png").AddDays(-1));
         using (App app = Run(Path.GetDirectoryName(name)))
         {
             string shortName = Path.GetFileName(name);
-            Assert.Contains("gallery: " + shortName + "\n", app.Do("press btn-gallery", "status"));
+            Assert.Contains("gallery: " + shortName + ", page\n", app.Do("press btn-gallery", "status"));
             string s = app.Do("press gallery/1", "wait 1", "status");
             Assert.Contains("history: #" + tint + "FF", s);
             Assert.Contains("stamps: General stamps_flowers_1 at 556,465", s);
             Assert.Equal(tint, Px(app.Screen(), 210, 810));
             // changed and left again: the same entry
-            Assert.Contains("saved (1): " + shortName + "\n", app.Do("tap 556 810", "press CanvasHomeButton", "status"));
+            Assert.Contains("saved (2): " + shortName + ", page\n", app.Do("tap 556 810", "press CanvasHomeButton", "status"));
             Assert.Equal(tint, Px(Png(name + "_clean.png"), 556, 810 - 252));
         }
     }

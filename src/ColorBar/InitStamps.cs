@@ -34,7 +34,7 @@ public class InitStamps : MonoBehaviour {
         }
 
 
-		StampsPanel.GetComponent<RectTransform>().offsetMax = new Vector2(SpritesLoaded.GetLength(0) * StampsPanel.GetComponent<RectTransform>().rect.height * 0.8f, StampsPanel.GetComponent<RectTransform>().rect.height);
+		StampsPanel.GetComponent<RectTransform>().offsetMax = new Vector2(System.Array.FindAll(SpritesLoaded, o => o is Sprite).Length * StampsPanel.GetComponent<RectTransform>().rect.height * 0.8f, StampsPanel.GetComponent<RectTransform>().rect.height);
 		
 		for(int i = 0 ; i< Stamporder.sortedStamps.Length; i++){
 			foreach (Object f in SpritesLoaded)

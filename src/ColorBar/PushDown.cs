@@ -32,7 +32,7 @@ public class PushDown : MonoBehaviour
             {
                 anim.enabled = true;
                 anim.SetBool("up", false);
-                pencilIsUp = false;
+                anim.gameObject.GetComponent<PushDown>().pencilIsUp = false;
                 StartCoroutine(disableAnimation(anim));
 
                 if (gameObject.transform.gameObject.name != "RainbowBackground")
@@ -50,7 +50,7 @@ public class PushDown : MonoBehaviour
     private IEnumerator disableAnimation(Animator anim)
     {
         yield return new WaitForSeconds(3);
-        if (!pencilIsUp && Time.realtimeSinceStartup > dontStopAnimationBefore)
+        if (!anim.gameObject.GetComponent<PushDown>().pencilIsUp && Time.realtimeSinceStartup > dontStopAnimationBefore)
         {
             anim.gameObject.GetComponent<Animator>().enabled = false;
         }

@@ -387,7 +387,7 @@ public Vector3 NearestLinePointInDirection(Vector3 sourcePointinRotationSpace, V
 		
 		checkpoint=new Vector3(sourceOnCanvas.x+s*directionNormed.x,sourceOnCanvas.y+s*directionNormed.y,0) ;
 		
-		if (checkpoint.x<Screen.width-1 && checkpoint.y<CanvasBackground.Instance.CanvasHeight-1 && checkpoint.x>1 && checkpoint.y>1) {
+		if (checkpoint.x<Screen.width-1.5f && checkpoint.y<CanvasBackground.Instance.CanvasHeight-1.5f && checkpoint.x>1 && checkpoint.y>1) {
 			
 			if (allPointsInLines[Mathf.RoundToInt(checkpoint.x),Mathf.RoundToInt(checkpoint.y)]==true) {
 				return CanvasToRotationSpace(checkpoint)*Singleton<ZoomContainer>.Instance.transform.localScale.x;
@@ -403,7 +403,7 @@ public Vector3 NearestLinePointInDirection(Vector3 sourcePointinRotationSpace, V
 		}	
 		checkpoint=new Vector3(sourceOnCanvas.x-Mathf.RoundToInt(s*directionNormed.x),sourceOnCanvas.y-Mathf.RoundToInt(s*directionNormed.y),0) ;
 		
-		if (checkpoint.x<Screen.width-1 && checkpoint.y<CanvasBackground.Instance.CanvasHeight-1 && checkpoint.x>1 && checkpoint.y>1) {
+		if (checkpoint.x<Screen.width-1.5f && checkpoint.y<CanvasBackground.Instance.CanvasHeight-1.5f && checkpoint.x>1 && checkpoint.y>1) {
 			
 			if (allPointsInLines[Mathf.RoundToInt(checkpoint.x),Mathf.RoundToInt(checkpoint.y)]==true) {
 				return CanvasToRotationSpace(checkpoint)*Singleton<ZoomContainer>.Instance.transform.localScale.x;

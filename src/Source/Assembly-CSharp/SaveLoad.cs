@@ -632,19 +632,24 @@ public class SaveLoad : Singleton<SaveLoad>
 		{
 			Stream LoadStream = UnifiedIO.File.GetReadStream(filenaam + fileExtension);
 
-			if (fileExtension == ".xml")
+			try
 			{
-				XmlSerializer xmlReader = new XmlSerializer(stamplist.GetType());
-				stamplist = (xmlReader.Deserialize(LoadStream)) as List<StampSaveObject>;
+				if (fileExtension == ".xml")
+				{
+					XmlSerializer xmlReader = new XmlSerializer(stamplist.GetType());
+					stamplist = (xmlReader.Deserialize(LoadStream)) as List<StampSaveObject>;
+				}
+				else if (fileExtension == ".csl")
+				{
+					BinaryFormatter bin = new BinaryFormatter();
+					bin.Binder = new StampListBinder();
+					stamplist = (bin.Deserialize(LoadStream)) as List<StampSaveObject>;
+				}
 			}
-			else if (fileExtension == ".csl")
+			finally
 			{
-				BinaryFormatter bin = new BinaryFormatter();
-				bin.Binder = new StampListBinder();
-				stamplist = (bin.Deserialize(LoadStream)) as List<StampSaveObject>;
+				LoadStream.Close();
 			}
-
-			LoadStream.Close();
 
 			if (SettingsTheme.IsSimpleTheme)
 			{

@@ -230,6 +230,8 @@ public class Coloring : Singleton<Coloring>
         int offsetLeft = Mathf.RoundToInt((Screen.width - kleurplaatTexture.width * scaleFactor) / 2);
         int offsetBottom = Mathf.RoundToInt((CanvasBackground.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor) / 2);
 
+        if (kleurplaatRenderer.sprite != null)
+            Destroy(kleurplaatRenderer.sprite.texture);
         Destroy(kleurplaatRenderer.sprite);
         kleurplaatRenderer.sprite = Sprite.Create(kleurplaatTexture, new Rect(0, 0, kleurplaatTexture.width, kleurplaatTexture.height), new Vector2(0f, 0f), 1f / scaleFactor);
         kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - ZoomContainer.Instance.transform.localPosition.x, offsetBottom - ZoomContainer.Instance.transform.localPosition.y, 0);

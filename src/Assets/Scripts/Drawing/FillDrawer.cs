@@ -76,7 +76,11 @@ public class FillDrawer : Singleton<FillDrawer>, IDrawer
 		foreach (GameObject fillObject in fillObjects)
 		{
 			if (fillObject != null)
+			{
+				Destroy(fillObject.GetComponent<SpriteRenderer>().sprite.texture);
+				Destroy(fillObject.GetComponent<SpriteRenderer>().sprite);
 				Destroy(fillObject);
+			}
 		}
 		fillObjects.Clear();
 	}

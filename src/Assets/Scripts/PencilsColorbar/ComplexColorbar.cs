@@ -92,6 +92,7 @@ public class ComplexColorbar : Singleton <ComplexColorbar>{
 			foreach (var pencil in historyPencilsContainer.GetComponentsInChildren<PushDown>()) {
 				if(pencil.gameObject.name == "CustomColor") {
 					Destroy(pencil.gameObject);
+					coloringPencilsContainer.GetComponent<RectTransform> ().sizeDelta = new Vector2 (coloringPencilsContainer.GetComponent<RectTransform> ().sizeDelta.x - 53, coloringPencilsContainer.GetComponent<RectTransform> ().sizeDelta.y);
 				}
 			}
 			colorAlreadyAddedToHistory = false;
@@ -99,6 +100,7 @@ public class ComplexColorbar : Singleton <ComplexColorbar>{
 			foreach (var pencil in coloringPencilsContainer.GetComponentsInChildren<PushDown>()) {
 				if(pencil.gameObject.name == "CustomColor") {
 					Destroy(pencil.gameObject);
+					coloringPencilsContainer.GetComponent<RectTransform> ().sizeDelta = new Vector2 (coloringPencilsContainer.GetComponent<RectTransform> ().sizeDelta.x - 53, coloringPencilsContainer.GetComponent<RectTransform> ().sizeDelta.y);
 				}
 			}
 		}
@@ -169,8 +171,10 @@ public class ComplexColorbar : Singleton <ComplexColorbar>{
 				}
         	}
 	    }
-        if (colors.Length < 1)
+        if (colors.Length < 1) {
+            PlayerPrefs.DeleteKey(coloringPageName + "-colorhystory");
             return;
+        }
 
         colors = colors.Substring(0, colors.Length - 1);
 		if (colors.Length > 1)

@@ -96,7 +96,7 @@ public class InitColoringpageIndex : MonoBehaviour
 		{
 			foreach(Object obj in objectsInResources)
 			{
-				if (obj.name == SettingsTheme.sortedColoringPages[i] && IsColoringPageSuitableForDevice(obj.name) )
+				if (obj.name == SettingsTheme.sortedColoringPages[i] && obj is Sprite && IsColoringPageSuitableForDevice(obj.name) )
 				{
 					listColoringPageResources.Add(obj as Sprite);
 					break;
@@ -322,15 +322,15 @@ public class InitColoringpageIndex : MonoBehaviour
 		}
 		SavedDrawingThumbnails[naam].GetComponent<ColoringPageThumbnail>().ColoringPageName= naam;
 		SavedDrawingThumbnails[naam].GetComponent<ColoringPageThumbnail>().IsSavedDrawing = true;
-		if(naam.Substring(0, 5) != "clear")
+		if(!naam.StartsWith("clear"))
 		{
 			SavedDrawingThumbnails[naam].GetComponent<ColoringPageThumbnail>().IsColoringPage = true;
 		}
-		if(naam.Substring(0, 7) == "mystery")
+		if(naam.StartsWith("mystery"))
 		{
 			SavedDrawingThumbnails[naam].GetComponent<ColoringPageThumbnail>().IsMysteryColoringPage = true;
 		}
-		if(naam.Substring(0, 14) == "coloredMandala")
+		if(naam.StartsWith("coloredMandala"))
 		{
 			SavedDrawingThumbnails[naam].GetComponent<ColoringPageThumbnail>().IsCreatedMandala = true;
 		}

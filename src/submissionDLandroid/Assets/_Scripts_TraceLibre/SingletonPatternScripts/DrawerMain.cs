@@ -457,6 +457,10 @@ public class DrawerMain : MonoBehaviour
 	
 	private void cancelCurrentDraggingAction()
 	{
+		dragTarget.GetComponent<Transform>().localPosition = dragBeginPosition;
+		dragTarget.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder[drawerStampLine.SortingLayer];
+		sortingOrder[drawerStampLine.SortingLayer]++;
+		boolWiggleShown = false;
 		boolBeginFired = false;
 		boolDragging = false;
 		stampMotherTouched = false;
