@@ -131,7 +131,7 @@ public class InitColoringpageIndex : MonoBehaviour
 		
 		foreach (Sprite texture in listColoringPageResources)
 		{
-			ColoringThumbNails[texture.name] =(GameObject) Instantiate(ClearColoringpagePrefab);
+			ColoringThumbNails[texture.name] = Instantiate(ClearColoringpagePrefab);
 
 			if(!isColoringPageStillBlocked(texture.name))
 			{
@@ -188,7 +188,7 @@ public class InitColoringpageIndex : MonoBehaviour
 
 		Texture2D newTexture = Singleton<SaveLoad>.Instance.GetTextureFromDisk(naam+"_thumb.png");
 		Sprite newSprite = Sprite.Create(newTexture, new Rect(0, 0, newTexture.width, newTexture.height), new Vector2(0.5f,0.5f));
-		ColoringThumbNails[naam] =(GameObject) Instantiate(ClearColoringpagePrefab);
+		ColoringThumbNails[naam] = Instantiate(ClearColoringpagePrefab);
 		
 		ColoringThumbNails[naam].transform.GetChild(coloringpageThumbIndex).gameObject.GetComponent<Image>().sprite = newSprite;
 		
@@ -310,7 +310,7 @@ public class InitColoringpageIndex : MonoBehaviour
 	{		
 		currentTexture = Singleton<SaveLoad>.Instance.GetTextureFromDisk(naam+"_total.png");
 		currentSprite = Sprite.Create(currentTexture, new Rect(0, 0, currentTexture.width, currentTexture.height),new Vector2(0.5f,0.5f));
-		SavedDrawingThumbnails[naam] = (GameObject) Instantiate(SavedDrawingPrefab);
+		SavedDrawingThumbnails[naam] = Instantiate(SavedDrawingPrefab);
 	
 		if (SettingsTheme.IsSimpleTheme == true)
 		{

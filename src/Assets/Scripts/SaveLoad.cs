@@ -105,7 +105,7 @@ public class SaveLoad : Singleton<SaveLoad>
 		CanvasRectangle.width  = canvasSizeX;
 		CanvasRectangle.height = canvasSizeY;
 		
-		CanvasShareRectangle = new Rect( Mathf.RoundToInt((float)  0.02f*canvasSizeX), 
+		CanvasShareRectangle = new Rect( Mathf.RoundToInt(0.02f*canvasSizeX), 
        								 (float)canvasMinY,
 									 (float)Mathf.RoundToInt((float)  Screen.width * 0.96f),
 									 (float)Mathf.RoundToInt((float)  Screen.height* 0.973f - canvasMinY)
@@ -113,7 +113,7 @@ public class SaveLoad : Singleton<SaveLoad>
 		if (canvasSizeX > canvasSizeY)
 		{
 			float black = Mathf.Min(0.02f * canvasSizeX, (canvasSizeX - canvasSizeY) / 2f);
-			CanvasPuzzleRectangle = new Rect( Mathf.RoundToInt((float) black), 
+			CanvasPuzzleRectangle = new Rect( Mathf.RoundToInt(black), 
 										  (float) canvasMinY,
 										  (float) Mathf.RoundToInt(Screen.width - black * 2),
 										  (float) (Screen.height -  canvasMinY)

@@ -73,7 +73,7 @@ public class SettingsIni : MonoBehaviour {
 
 		WWW www = new WWW(url);
 		yield return www;
-		string xml = (string) www.text;
+		string xml = www.text;
 		www.Dispose();
         try
         {

@@ -66,7 +66,7 @@ public class ComplexColorbar : Singleton <ComplexColorbar>{
 			}
 		}
 		if (!colorExistsInHistory) {
-			GameObject motherPencil = (GameObject)Instantiate(motherHistoryPencil);
+			GameObject motherPencil = Instantiate(motherHistoryPencil);
 			motherPencil.SetActive(true);
 			motherPencil.name = "CustomColor";
 			motherPencil.transform.parent = historyPencilsContainer.transform;
