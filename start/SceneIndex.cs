@@ -14,10 +14,7 @@ static partial class Scene
         SelectPage = UI("SelectPage", UiRoot, 0, 0, W, H).gameObject;
         CanvasGui = UI("ColoringGUICanvas", UiRoot, 0, 0, W, H, false).gameObject;
         foreach (GameObject page in new[] { IndexPage, SelectPage, CanvasGui })
-        {
-            GameObject shownPage = page;
-            Slide(page, () => PageShown(shownPage));
-        }
+            Slide(page, () => PageShown(page));
         windowManager.windowNavigation = Navigation;
         Set(windowManager, "ColoringGUICanvas", CanvasGui);
         Set(windowManager, "indexScreen", IndexPage);

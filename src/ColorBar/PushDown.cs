@@ -15,13 +15,13 @@ public class PushDown : MonoBehaviour
 
         foreach (Animator anim in gameObject.transform.parent.gameObject.GetComponentsInChildren<Animator>())
         {
-            if (anim.gameObject == gameObject.transform.gameObject)
+            if (anim.gameObject == gameObject)
             {
                 anim.enabled = true;
                 anim.SetBool("up", true);
                 pencilIsUp = true;
 
-                if (gameObject.transform.gameObject.name != "RainbowBackground")
+                if (gameObject.name != "RainbowBackground")
                 {
                     isActiveColor = true;
                 }
@@ -35,7 +35,7 @@ public class PushDown : MonoBehaviour
                 anim.gameObject.GetComponent<PushDown>().pencilIsUp = false;
                 StartCoroutine(disableAnimation(anim));
 
-                if (gameObject.transform.gameObject.name != "RainbowBackground")
+                if (gameObject.name != "RainbowBackground")
                 {
                     anim.gameObject.GetComponent<PushDown>().isActiveColor = false;
                 }

@@ -106,34 +106,34 @@ public class SaveLoad : Singleton<SaveLoad>
 		CanvasRectangle.height = canvasSizeY;
 		
 		CanvasShareRectangle = new Rect( Mathf.RoundToInt(0.02f*canvasSizeX), 
-       								 (float)canvasMinY,
-									 (float)Mathf.RoundToInt((float)  Screen.width * 0.96f),
-									 (float)Mathf.RoundToInt((float)  Screen.height* 0.973f - canvasMinY)
+       								 canvasMinY,
+									 Mathf.RoundToInt(Screen.width * 0.96f),
+									 Mathf.RoundToInt(Screen.height* 0.973f - canvasMinY)
                                    );
 		if (canvasSizeX > canvasSizeY)
 		{
 			float black = Mathf.Min(0.02f * canvasSizeX, (canvasSizeX - canvasSizeY) / 2f);
 			CanvasPuzzleRectangle = new Rect( Mathf.RoundToInt(black), 
-										  (float) canvasMinY,
-										  (float) Mathf.RoundToInt(Screen.width - black * 2),
-										  (float) (Screen.height -  canvasMinY)
+										  canvasMinY,
+										  Mathf.RoundToInt(Screen.width - black * 2),
+										  Screen.height -  canvasMinY
 									     );
 		}
 		else if ((float) canvasSizeY / (float) canvasSizeX < 1.05f) // Horizontal, almost square
 		{
 			float startY = Mathf.Min( 0.02f * Screen.height, canvasSizeY - canvasSizeX);
 			CanvasPuzzleRectangle = new Rect( 0f,  
-										  (float) canvasMinY,
-										  (float) Screen.width,
-										  (float) (canvasSizeY - Mathf.RoundToInt(startY))
+										  canvasMinY,
+										  Screen.width,
+										  canvasSizeY - Mathf.RoundToInt(startY)
 									     );
 		}
 		else  // Horizontal or vertical rectangle
 		{
 			CanvasPuzzleRectangle = new Rect( 0f, 
-										  (float) canvasMinY + Mathf.RoundToInt(0.01f * Screen.height),
-										  (float) Screen.width,
-										  (float) (canvasSizeY - Mathf.RoundToInt(0.04f * Screen.height))
+										  canvasMinY + Mathf.RoundToInt(0.01f * Screen.height),
+										  Screen.width,
+										  canvasSizeY - Mathf.RoundToInt(0.04f * Screen.height)
 									     );
 		}
 		
@@ -188,7 +188,6 @@ public class SaveLoad : Singleton<SaveLoad>
 			coloringPage.Name = naamOnafgezet;
         }
         else if(coloringPage.CurrentType == ColoringPageTypes.CleanCreatedMandala) {
-            string timeString = DateTime.Now.ToString("yy_MM_dd_HH_mm_ss");
             string nameForCreatedMandala = getNameForCreatedMandala();
 
             createdMandalaFileName = subDirectoryCreatedMandalaCleanPage + "/" + nameForCreatedMandala;

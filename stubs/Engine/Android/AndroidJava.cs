@@ -204,8 +204,7 @@ namespace UnityEngine
                 var name = (string)a[0];
                 if (name == null) throw new AndroidJavaException("java.lang.NullPointerException");
                 if (!EngineHost.InstalledPackages.Contains(name)) return null;
-                var i = new AndroidJavaObject("android.content.Intent", ActionMain);
-                return Chain(i, "package", name);
+                return Chain(new AndroidJavaObject("android.content.Intent", ActionMain), "package", name);
             };
 
             var intent = Def("android.content.Intent");

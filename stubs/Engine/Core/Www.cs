@@ -33,8 +33,7 @@ namespace UnityEngine
             try
             {
                 HttpResponseMessage resp = await http.GetAsync(target).ConfigureAwait(false);
-                byte[] body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                data = body;
+                data = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 if (!resp.IsSuccessStatusCode) err = (int)resp.StatusCode + " " + resp.ReasonPhrase;
             }
             catch (Exception e) { err = (e.InnerException ?? e).Message; }

@@ -341,7 +341,6 @@ public class Coloring : Singleton<Coloring>
     private IEnumerator ScanForFloodfillInCoroutine(bool useCreatedMandala)
     {
         int oldCullingMask = mainCam.cullingMask;
-        float startTime = Time.realtimeSinceStartup;
         if (useCreatedMandala)
         {
             mainCam.cullingMask = 1 << LayerMask.NameToLayer("Default");
@@ -366,8 +365,7 @@ public class Coloring : Singleton<Coloring>
 
     private void scanForFloodFillPhase2()
     {
-        Color32[] textureColor = SaveLoad.Instance.SavingTextureClean.GetPixels32();
-        readingColors = textureColor;
+        readingColors = SaveLoad.Instance.SavingTextureClean.GetPixels32();
         int indexToSubstract = readingColors.Length - Screen.width;
         int indexToModulo = Screen.width - 1;
 
