@@ -71,9 +71,9 @@ public class StampWastebasket : MonoBehaviour {
 		
 		
 		float sizeInPixels = (visible * 0.8f)/this.basket.GetComponent<SpriteRenderer>().bounds.size.y;
-		float yScale = sizeInPixels * this.transform.localScale.y / this.transform.localScale.x;
+		float xScale = sizeInPixels * this.transform.localScale.y / this.transform.localScale.x;
 		
-		basket.transform.localScale = new Vector3(yScale,sizeInPixels,1);
+		basket.transform.localScale = new Vector3(xScale,sizeInPixels,1);
 	}
 	
 	public void SetActive(bool active)

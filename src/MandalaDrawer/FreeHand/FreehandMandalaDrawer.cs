@@ -120,9 +120,9 @@ public class FreehandMandalaDrawer : MasterMandalaDrawer, IDrawer
             else if (pointCounter >= noOfPointsForSplineCalculation + 1)
             {
 
-                Vector3[] foo = getPointsForSplineCalculation(lineCounter);
+                Vector3[] pointsForSplineCalculation = getPointsForSplineCalculation(lineCounter);
 
-                currentLength = (foo.Length - 1) * numberOfSegmentsBetweenPoints;
+                currentLength = (pointsForSplineCalculation.Length - 1) * numberOfSegmentsBetweenPoints;
                 if (pointCounter >= noOfPointsForSplineCalculation + 2)
                 {
                     for (int i = 1; i < numberOfSegmentsBetweenPoints; i++)
@@ -130,7 +130,7 @@ public class FreehandMandalaDrawer : MasterMandalaDrawer, IDrawer
                         tempFirstSegmentPoints[i] = splinePoints[lineCounter][splineStartIndex + i];
                     }
                 }
-                vectroLines[lineCounter][0].MakeSpline(foo, currentLength, splineStartIndex, false);
+                vectroLines[lineCounter][0].MakeSpline(pointsForSplineCalculation, currentLength, splineStartIndex, false);
                 if (pointCounter >= noOfPointsForSplineCalculation + 2)
                 {
                     for (int i = 1; i < numberOfSegmentsBetweenPoints; i++)

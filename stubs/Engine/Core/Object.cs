@@ -73,17 +73,17 @@ namespace UnityEngine
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
-            Type tt = typeof(Transform);
-            foreach (Type t in components) if (typeof(Transform).IsAssignableFrom(t)) tt = t;
-            Init(name, tt);
+            Type transformType = typeof(Transform);
+            foreach (Type t in components) if (typeof(Transform).IsAssignableFrom(t)) transformType = t;
+            Init(name, transformType);
             foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
         internal GameObject(string name, Type transformType, bool clone) => Init(name, transformType);
-        void Init(string n, Type tt)
+        void Init(string n, Type transformType)
         {
             name = n;
             Engine.objects.Add(this);
-            tf = (Transform)Activator.CreateInstance(tt, true);
+            tf = (Transform)Activator.CreateInstance(transformType, true);
             Engine.Attach(tf, this);
         }
 
