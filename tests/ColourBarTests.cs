@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 10: the colour bar. A primary pencil opens the tint selector, a tint becomes the colour and joins
+// The colour bar. A primary pencil opens the tint selector, a tint becomes the colour and joins
 // the history, a history pencil picks its colour; the history is kept per page.
 public class ColourBarTests
 {

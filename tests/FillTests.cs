@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 3, 4, 7, 8, 9: the lined page (App.LinedPage) opened from the list and filled with taps. On the
+// The lined page (App.LinedPage) opened from the list and filled with taps. On the
 // 768x1024 screen the page lies at x 38..729, y 292..983, its cross at x 383, y 637: squares around
 // (210, 465), (556, 465), (210, 810), (556, 810).
 public class FillTests

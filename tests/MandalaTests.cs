@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the mandala creator. The default screen (768 x 1024) puts the rotation centre at (384, 638).
+// The mandala creator. The default screen (768 x 1024) puts the rotation centre at (384, 638).
 public class MandalaTests
 {
     const int X = 384, Y = 638;

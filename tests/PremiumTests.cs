@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Jobs 3 and 16: locked pages in the BuyPremium store mode, the billing and ad stand-ins (unpaid and
+// Locked pages in the BuyPremium store mode, the billing and ad stand-ins (unpaid and
 // never ready unless the test's own call says so), the interstitial on the way back to the index.
 public class PremiumTests
 {

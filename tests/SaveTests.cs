@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11, 12, 13: drawings saved when leaving the canvas, listed in the gallery, reopened, deleted. The
+// Drawings saved when leaving the canvas, listed in the gallery, reopened, deleted. The
 // lined page (App.LinedPage) on 768x1024: squares around (210, 465), (556, 465), (210, 810), (556, 810);
 // the saved images hold the canvas, which starts 252 pixels up.
 public class SaveTests

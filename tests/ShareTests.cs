@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 15: sharing the drawing, the puzzle app and its ask-to-install popup, the legacy path (API < 19).
+// Sharing the drawing, the puzzle app and its ask-to-install popup, the legacy path (API < 19).
 public class ShareTests
 {
     const string Open = "press ColoringPagesButton|press list/1|wait 1|press ZoomExplain/Ok";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Stamps (jobs 6, 7): the stamp bar, placing a stamp at a size, moving and deleting it, with undo.
+// Stamps: the stamp bar, placing a stamp at a size, moving and deleting it, with undo.
 // Screen 768 x 1024: the canvas is 772 px high, from y = 252 up; a stamp is 15% of that at size 1.
 public class StampTests
 {

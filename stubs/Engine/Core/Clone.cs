@@ -1,9 +1,9 @@
 // Stand-in for Unity's Object.Instantiate: a copy of the GameObject hierarchy made the way Unity's
-#pragma warning disable SYSLIB0050
 // serializer does it. New components come from their parameterless constructors; then fields are copied:
 // all of them for the engine's own classes (except [NonSerialized]), public and [SerializeField] ones of
 // serializable types for the scripts. References to objects inside the hierarchy point to the copies;
 // arrays, List<T> and [Serializable] classes are copied too; delegates are not copied.
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;
